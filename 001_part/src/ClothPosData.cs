@@ -1,0 +1,8 @@
+using UnityEngine;
+
+[System.Serializable]
+public sealed class ClothPosData
+{
+    public Vector2 xy;
+    public float axs;
+}

@@ -1,0 +1,34 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// Loads one garment bundle, attaches it beside the body and turns on its cloth simulation.
+/// </summary>
+public class loadAss : MonoBehaviour {
+
+	GameObject aa;
+	public GameObject body;
+	public AnimationClip dc;
+	// Use this for initialization
+	IEnumerator Start () {
+
+
+		// Version 1 means a cached copy of this address is reused instead of downloaded again.
+		WWW www = WWW.LoadFromCacheOrDownload ("http://assetserver.example/ios-.assetbundle", 1);
+		yield return www;
+		Animation zc = body.GetComponent<Animation> ();
+
+		aa = Instantiate (www.assetBundle.mainAsset) as GameObject;
+		aa.GetComponent<Animation> ().AddClip (dc, "dc");
+		// Waits one frame before parenting and enabling the cloth.
+		yield return aa;
+		aa.transform.parent = body.transform.parent;
+		zc.Play ("Take 001");
+		// Cloth and its colliders are enabled only after the garment sits under the body's parent.
+		aa.GetComponentInChildren<Cloth> ().enabled = true;
+		CapsuleCollider[] caps = aa.GetComponentsInChildren<CapsuleCollider> ();
+		foreach (CapsuleCollider ca in caps) {
+			ca.enabled = true;
+		}
+	}
+}
