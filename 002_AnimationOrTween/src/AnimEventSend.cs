@@ -1,5 +1,5 @@
 using UnityEngine;
-public class AnimEventSend : MonoBehaviour
+public class AnimEventSendSpin : MonoBehaviour
 {
     /// <summary>
     /// 动画

@@ -326,7 +326,7 @@ public class Communicate : MonoBehaviour
             if (!string.IsNullOrEmpty(assetBundleUrl))
             {
                 LOG.LogToClient("Communicate", "收到了AssetbundlePath：" + assetBundleUrl);
-                gameObject.GetComponent<DressManager>().DressOn(assetBundleUrl, textureUrl);
+                gameObject.GetComponent<UUDress>().DressOn(assetBundleUrl, textureUrl);
             }
            
            
@@ -528,7 +528,7 @@ public class Communicate : MonoBehaviour
             return;
         }
         // Garments are removed before reshaping, because they would no longer fit the new body.
-        gameObject.GetComponent<DressManager>().UnDressAll();
+        gameObject.GetComponent<UUDress>().UnDressAll();
         bodyChanging = true;
         LOG.LogToClient("UISwich", "SetPersonParma:" + args);
 
@@ -576,7 +576,7 @@ public class Communicate : MonoBehaviour
         role.GetComponent<CharactorControl>().enabled = false;       
         UISetBodySize.SetActive(true);
         setBodyAlphaOff();
-        gameObject.GetComponent<DressManager>().UnDressAll();
+        gameObject.GetComponent<UUDress>().UnDressAll();
         LOG.LogToClient("Communicate", "showSliderUI");
     }
     #endregion
@@ -589,7 +589,7 @@ public class Communicate : MonoBehaviour
             JsonData jd = JsonMapper.ToObject(json);
             string bundlev = jd["assetbundle_url"].ToString().Replace("\\", string.Empty);
             string texturel = jd["pic_url"].ToString().Replace("\\", string.Empty);
-            gameObject.GetComponent<DressManager>().DressOn(bundlev,texturel);
+            gameObject.GetComponent<UUDress>().DressOn(bundlev,texturel);
         }
     }
 

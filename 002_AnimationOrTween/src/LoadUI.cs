@@ -5,7 +5,6 @@ using UnityEngine.UI;
 using System.IO;
 using System.Text;
 using System;
-using ClothPYL;
 using System.Net;
 using LitJson;
 using UnityEngine.SceneManagement;

@@ -1,7 +1,6 @@
 using System;
 
 using UnityEngine;
-using ClothPYL;
 
 ///<summary>
 ///玩家人物行为控制器
