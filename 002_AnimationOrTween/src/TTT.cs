@@ -85,6 +85,7 @@ public class TTT : MonoBehaviour {
         }
         posTF.Clear();
         posVC.Clear();
+        a = null;
         MeshChange(gameObject.GetComponent<SkinnedMeshRenderer>(), gameObject.GetComponent<Cloth>());
     }
     IEnumerator VV() {

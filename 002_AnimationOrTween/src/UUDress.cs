@@ -79,7 +79,7 @@ public class UUDress : MonoBehaviour {
 				// Picking the shoe already worn takes it off instead.
 				if(ThisShoes == filePath.Split('-')[2]){	// 要穿的鞋和原来的相同，则脱去
 					UnDressObj(nm);
-					Destroy(u[nm]);
+					fillBodyHole(nm);
 					ThisShoes = "++";
 					Dressing = false;
 					yield break;

@@ -128,7 +128,9 @@ namespace UnityEngine
         {
             var m = Method(c.GetType(), method);
             if (m == null) return null;
-            var r = Call(c, m, m.GetParameters().Length == 1 ? new[] { arg } : null);
+            var ps = m.GetParameters(); // a web page's string argument is converted to an int/bool/float parameter
+            if (ps.Length == 1 && arg is string s && ps[0].ParameterType.IsPrimitive) arg = Convert.ChangeType(s, ps[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture);
+            var r = Call(c, m, ps.Length == 1 ? new[] { arg } : null);
             if (r is IEnumerator e && c is MonoBehaviour mb) StartRoutine(mb, e, null);
             return r;
         }

@@ -40,6 +40,6 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode k) => k != KeyCode.None && key == k;
         public static bool GetMouseButton(int b) => b == button || b == 0 && dbl;
         public static bool GetMouseButtonDown(int b) => b == 0 && dbl;
-        public static float GetAxis(string axis) => axis == "Mouse X" ? mouse.x : axis == "Mouse Y" ? mouse.y : 0f;
+        public static float GetAxis(string axis) => axis == "Mouse X" ? (touch ?? mouse).x : axis == "Mouse Y" ? (touch ?? mouse).y : 0f; // a touch drives the mouse axes too
     }
 }
