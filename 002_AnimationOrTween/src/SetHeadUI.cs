@@ -193,7 +193,6 @@ public class SetHeadUI : BaseUI
             WriteFiggerDataToServer();
         }
 
-        // This must run before CloseAllUI, because it reads the slider values from AccurateScript.
         FigureDataIsChange();
 
         DressManager.Instance.ShowAllCloth();
@@ -205,7 +204,7 @@ public class SetHeadUI : BaseUI
     {
         // If any of height, chest, waist or hip differs from its value on entry, the equipped
         // clothes are cleared and the body is re-dressed.
-        if (AccurateScript.EnterPanelShengaoValue != AccurateScript.ShenGaoSlider.value || AccurateScript.EnterPanelXiongWeiValue != AccurateScript.XiongWeiSlider.value || AccurateScript.EnterPanelYaoWeiValue != AccurateScript.YaoWeiSlider.value || AccurateScript.EnterPanelTunWeiValue != AccurateScript.TunWeiSlider.value)
+        if (GlobeData.oldHeight != GlobeData.RoleShenGao || GlobeData.oldXiongWei != GlobeData.RoleXiongWei || GlobeData.oldYaoWei != GlobeData.RoleYaoWei || GlobeData.oldTunWei != GlobeData.RoleTunWei)
         {
             DressManager.Instance.ClearEquip();
             ClothManager.Instance.ClothDressBodyOld();

@@ -12,7 +12,8 @@ namespace UnityEngine
         public bool loop, playOnAwake = true, mute;
         public float volume = 1;
         float startedAt = -1, pausedAt = -1;
-        public void Play() { startedAt = Time.time; pausedAt = -1; }
+        void Awake() { if (playOnAwake) Play(); }
+        public void Play() { if (pausedAt >= 0) UnPause(); else startedAt = Time.time; }
         public void Pause() { if (isPlaying) pausedAt = Time.time; }
         public void UnPause() { if (pausedAt >= 0) { startedAt += Time.time - pausedAt; pausedAt = -1; } }
         public void Stop() { startedAt = -1; pausedAt = -1; }
