@@ -40,7 +40,7 @@ public class DressingTests
             "click XieZhuangBtn\nframes 2\ndump Equip\ndump MainUI(Clone)\n" + Uv3 + Skirt + "frames 2\nclick DianBtn\n" + // [46..53]
             "click RolePropertyBtn\nwait 1\nclick AccurateBtn\nwait 1\nclick \"DontDestoryObject/UI Root/Camera/SetHeadUI(Clone)/Accurate/XiongWeiSlider/Reduce\"\n" +
             "click EnterBtn\nframes 2\ndump Equip\n" + Top + TopVerts;  // [54..63]
-        string[] s = ("\n" + PlayerRun.Run("--scene LoadScene --user u001", script).Replace("\r", "")).Split("\n> ");
+        string[] s = PlayerRun.Sections(PlayerRun.Run("--scene LoadScene --user u001", script));
         // (1) the top: slot 3, ClothItem + ClothControl (its phone101 level), body masked under it, buttons on, sku saved
         Assert.Contains("body SkinnedMeshRenderer.sharedMesh.uv3 = []", s[2]);
         Assert.Contains("server: tried u001 sku-top01", s[3]);

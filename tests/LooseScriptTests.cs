@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static PlayerRun;
 
 // The loose scene scripts from other versions, each built as a scene would and driven from its own entry.
 public class LooseScriptTests
@@ -13,18 +14,8 @@ public class LooseScriptTests
     {
         Engine.BeginBatch(); var c = new GameObject(name).AddComponent<T>(); set?.Invoke(c); Engine.EndBatch(); return c;
     }
-    static GameObject Go(string name, Transform parent = null) { var g = new GameObject(name); g.transform.SetParent(parent, false); return g; }
     static GameObject[] Gos(int n) => Enumerable.Range(0, n).Select(i => Go("p" + i)).ToArray();
     static Texture2D Tex(string name) => new Texture2D(2, 2) { name = name };
-    static void Steps(int n) { for (int i = 0; i < n; i++) Engine.Step(); }
-    static string Tmp() => Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "j11-" + Guid.NewGuid().ToString("N"))).FullName;
-    // body on a temp dir, env k = value(dir) or the dir; then k restored, stub server stopped, dir deleted.
-    static void InTmp(string k, Action<string> body, Func<string, string> value = null)
-    {
-        var dir = Tmp(); var keep = Environment.GetEnvironmentVariable(k);
-        try { Environment.SetEnvironmentVariable(k, value?.Invoke(dir) ?? dir); body(dir); }
-        finally { Environment.SetEnvironmentVariable(k, keep); StubServer.StubHost.Stop(); Directory.Delete(dir, true); }
-    }
     static SkinnedMeshRenderer Body(string name)
     {
         var r = Go(name).AddComponent<SkinnedMeshRenderer>(); r.sharedMaterial = new Material(Shader.Find("Standard")); return r;
@@ -38,14 +29,14 @@ public class LooseScriptTests
         var cam = Make<CameraZoom>("Camera", z => z.role = role).transform;
         var far = cam.position = new Vector3(-0.05f, 1.88f, 6.5f);
         Engine.Step();
-        Input.FeedDoubleClick(); Steps(200);
+        Input.FeedDoubleClick(); Frames(200);
         Assert.True(Vector3.Distance(cam.position, new Vector3(-0.05f, 1.88f, 2.85f)) <= 0.1f);
-        float y = cam.position.y; Input.FeedTouch(new Vector2(0, 100)); Steps(2);
+        float y = cam.position.y; Input.FeedTouch(new Vector2(0, 100)); Frames(2);
         Assert.Equal(y - 0.05f, cam.position.y, 3);
-        Input.FeedTouch(new Vector2(0, -2000)); Steps(2); // pushed above the band, it creeps back
+        Input.FeedTouch(new Vector2(0, -2000)); Frames(2); // pushed above the band, it creeps back
         float high = cam.position.y;
-        Steps(200); Assert.True(high > 1.88f && cam.position.y <= 1.88f && cam.position.y > 1.86f);
-        Input.FeedDoubleClick(); Steps(200);
+        Frames(200); Assert.True(high > 1.88f && cam.position.y <= 1.88f && cam.position.y > 1.86f);
+        Input.FeedDoubleClick(); Frames(200);
         Assert.True(Vector3.Distance(cam.position, far) <= 0.1f);
         Assert.True(role.transform.position.x < 0.05f);
     }
@@ -137,9 +128,9 @@ public class LooseScriptTests
         var f = Path.Combine(dir, "face7.png"); File.WriteAllBytes(f, new Texture2D(4, 4).EncodeToPNG());
         var basic = Tex("headBasic");
         var cf = Make<ChangeFace>("face", c => { c.headSkin = Body("head"); c.headBasic = basic; });
-        cf.StartCoroutine(cf.Change("file://" + f)); Steps(2);
+        cf.StartCoroutine(cf.Change("file://" + f)); Frames(2);
         Assert.Equal("face7", cf.headSkin.material.mainTexture.name);
-        cf.StartCoroutine(cf.Change("file://" + Path.Combine(dir, "missing.png"))); Steps(2);
+        cf.StartCoroutine(cf.Change("file://" + Path.Combine(dir, "missing.png"))); Frames(2);
         Assert.Same(basic, cf.headSkin.material.mainTexture);
         Directory.Delete(dir, true);
     }
@@ -151,7 +142,7 @@ public class LooseScriptTests
         var frames = Enumerable.Range(0, 30).Select(i => Tex("f" + i)).ToList();
         var ws = Make<windowShell>("shell", w => w.shellImag = frames);
         Engine.Step(); Assert.Same(frames[0], ws.imgs);
-        ws.CloseShell(true); Steps(300);
+        ws.CloseShell(true); Frames(300);
         Assert.Equal(22, ws.shellTemp); Assert.Same(frames[22], ws.imgs);
         ws.CloseShell(false); int max = 0;
         for (int i = 0; i < 300; i++) { Engine.Step(); max = Math.Max(max, ws.shellTemp); }
@@ -190,7 +181,7 @@ public class LooseScriptTests
             var role = Go("Role"); var body = Go("Body", role.transform);
             var anim = body.AddComponent<Animation>(); anim.clips = new[] { new AnimationClip { name = "Take 001" } };
             Make<loadAss>("loader", l => { l.body = body; l.dc = new AnimationClip(); });
-            Steps(3);
+            Frames(3);
             var coat = role.transform.Find("Coat(Clone)");
             Assert.NotNull(coat.GetComponent<Animation>().GetClip("dc"));
             Assert.True(anim.IsPlaying("Take 001"));
@@ -212,7 +203,7 @@ public class LooseScriptTests
         {
             var t = Make<test>("Camera", c => c.gameObject.AddComponent<Camera>());
             t.StartCoroutine(t.CaptureByCamera(t.GetComponent<Camera>(), new Rect(0, 0, 64, 32), "ignored.png"));
-            Steps(2); Assert.True(t.IsPhoto);
+            Frames(2); Assert.True(t.IsPhoto);
             var png = File.ReadAllBytes(Path.Combine(dir, "photo.jpg"));
             Assert.Equal(64, png[19]); Assert.Equal(32, png[23]); // PNG IHDR width and height
         });

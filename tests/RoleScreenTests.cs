@@ -3,13 +3,12 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static PlayerRun;
 
 // The role screen (形象设置): hair, face, skin, precise figure, figure presets, Enter and Exit.
 public class RoleScreenTests
 {
-    static string[] Sections(string output) => ("\n" + output.Replace("\r", "")).Split("\n> ");
     const string P = "\"DontDestoryObject/UI Root/Camera/SetHeadUI(Clone)", G = P + "/Scroll View/Grid", A = P + "/Accurate";
-    const string Top = "{\"category\":\"13\",\"subcategory\":\"T恤\",\"skuId\":\"sku-top01\",\"dealPrice\":\"99.00\",\"texture\":\"http://server.example:8271/cloth/top01_tex.json\",\"model\":\"http://server.example:8271/cloth/top01_mesh.json\",\"user\":\"u001\",\"mutex\":\"\",\"brandId\":\"brand01\"}";
 
     [Fact]
     public void RoleScreenChangesLookAndFigureThenSavesIt()
@@ -120,7 +119,6 @@ dump {G}""
         finally { Environment.SetEnvironmentVariable("STUB_FIGURES_FILE", null); File.Delete(file); }
     }
 
-    static GameObject Go(string name, Transform parent = null) { var g = new GameObject(name); g.transform.SetParent(parent, false); return g; }
     static void Click(UISlider s, string button) => Engine.Send(s.transform.Find(button).GetComponent<UIEventListener>(), "OnClick");
     static string Cm(UISlider s) => s.transform.Find("right").GetComponent<UILabel>().text;
 
@@ -175,7 +173,7 @@ dump {G}""
         string keep = Environment.GetEnvironmentVariable("WWW_HOSTS");
         try
         {
-            Environment.SetEnvironmentVariable("WWW_HOSTS", "server.example:8271=127.0.0.1:" + StubServer.StubHost.Start(Repo("stubs/Server/data")));
+            Environment.SetEnvironmentVariable("WWW_HOSTS", "server.example:8271=127.0.0.1:" + StubServer.StubHost.Start(Path.Combine(Root(), "stubs/Server/data")));
             Engine.BeginBatch();
             Go("Camera", Go("UI Root").AddComponent<UIRoot>().transform).AddComponent<Camera>();
             var loading = Go("LoadingUI").AddComponent<LoadingUI>(); loading.Icon = loading.gameObject.AddComponent<UISprite>();
@@ -199,7 +197,4 @@ dump {G}""
         }
         finally { Environment.SetEnvironmentVariable("WWW_HOSTS", keep); StubServer.StubHost.Stop(); }
     }
-
-    static string Repo(string rel, [System.Runtime.CompilerServices.CallerFilePath] string here = "") =>
-        Path.Combine(Path.GetDirectoryName(Path.GetDirectoryName(here)), rel);
 }

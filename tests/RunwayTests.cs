@@ -1,13 +1,11 @@
 using System.Linq;
 using Xunit;
+using static PlayerRun;
 
 // Issue 9: the runway (舞台): WalkScene, the runway clip, play/pause/restart/photo/return.
 public class RunwayTests
 {
-    const string Top = @"{""category"":""13"",""subcategory"":""T恤"",""skuId"":""sku-top01"",""dealPrice"":""99.00"",""texture"":""http://server.example:8271/cloth/top01_tex.json"",""model"":""http://server.example:8271/cloth/top01_mesh.json"",""user"":""u001"",""mutex"":"""",""brandId"":""brand01""}";
     const string Skirt = @"{""category"":""30"",""subcategory"":""短裙"",""skuId"":""sku-skirt01"",""dealPrice"":""129.00"",""texture"":""http://server.example:8271/cloth/skirt01_tex.json"",""model"":""http://server.example:8271/cloth/skirt01_mesh.json"",""user"":""u001"",""mutex"":"""",""brandId"":""brand02""}";
-
-    static string[] Sections(string output) => ("\n" + output.Replace("\r", "")).Split("\n> ");
 
     [Fact]
     public void WalkWithTopThenTopAndSkirtControlsAndReturn()

@@ -6,15 +6,14 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static PlayerRun;
 
 // Issue 8: background picker, turning the model, photo, price tags.
 public class SceneAndPhotoTests
 {
     const string Item = "\"DontDestoryObject/UI Root/Camera/SceneUI(Clone)/Scroll View/Grid/SceneItem(Clone)#";
-    const string Top = "{\"category\":\"13\",\"subcategory\":\"T恤\",\"skuId\":\"sku-top01\",\"dealPrice\":\"99.00\",\"texture\":\"http://server.example:8271/cloth/top01_tex.json\",\"model\":\"http://server.example:8271/cloth/top01_mesh.json\",\"user\":\"u001\",\"mutex\":\"\",\"brandId\":\"brand01\"}";
     // the skirt under a name over four characters
     const string Skirt = "{\"category\":\"30\",\"subcategory\":\"百褶半身长裙\",\"skuId\":\"sku-skirt01\",\"dealPrice\":\"129.00\",\"texture\":\"http://server.example:8271/cloth/skirt01_tex.json\",\"model\":\"http://server.example:8271/cloth/skirt01_mesh.json\",\"user\":\"u001\",\"mutex\":\"\",\"brandId\":\"brand02\"}";
-    static string[] Sections(string output) => ("\n" + output.Replace("\r", "")).Split("\n> ");
 
     [Fact]
     public void BackgroundPickerThenTurningTheModel()
@@ -96,9 +95,7 @@ dump Game
     [Fact]
     public void PhotoNeedsClothesThenSavedShownAndPassedToThePhone()
     {
-        string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "j8-" + Guid.NewGuid().ToString("N"))).FullName;
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_PATH", dir);
-        try
+        InTmp("UNITY_PERSISTENT_PATH", dir =>
         {
             string[] s = Sections(PlayerRun.Run("--scene LoadScene --user u001", $@"wait 5
 click FenXiangBtn
@@ -120,23 +117,20 @@ dump ""UI Root""
             Assert.Contains("    OcclusionUI(Clone)\n      OccTex UITexture.mainTexture=\n", s[7]);
             Assert.Contains("    MainUI(Clone)", s[9]);
             Assert.DoesNotContain("OcclusionUI", s[9]);
-        }
-        finally { Environment.SetEnvironmentVariable("UNITY_PERSISTENT_PATH", null); Directory.Delete(dir, true); }
+        });
     }
 
     // In-process: the phone app started as the player does, frames stepped here.
-    static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Step(); }
     static void Tap(string path) { var go = GameObject.Find(path); UIEventListener.Get(go).onClick(go); Engine.Step(); }
     static Transform Tag(string name) => GameObject.Find("ShowPriceUI(Clone)").transform.Find(name);
     static string Label(Transform tag, string path) => tag.Find(path).GetComponent<UILabel>().text;
     static int Lines() => ((List<Transform[]>)typeof(GLLINES).GetField("lines", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(GLLINES.Instance)).Count;
-    static string Root([System.Runtime.CompilerServices.CallerFilePath] string here = "") => Path.GetDirectoryName(Path.GetDirectoryName(here));
     static void Dress(string json) { GameObject.Find("ExternalInteraction").SendMessage("PhoneCallUnityDress", json); Frames(60); }
 
     [Fact]
     public void PriceTagsFollowTheWornTopAndBottomAndPhotoStepsInProcess()
     {
-        string root = Root(), dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "j8-" + Guid.NewGuid().ToString("N"))).FullName;
+        string root = Root(), dir = Tmp();
         var env = new[] { "UNITY_DATA_PATH", "UNITY_PERSISTENT_PATH", "WWW_HOSTS" };
         var keep = env.Select(Environment.GetEnvironmentVariable).ToArray();
         Engine.Reset();

@@ -3,13 +3,11 @@ using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static PlayerRun;
 
 // Issue 5: start-up to the main screen and the main screen's phone buttons.
 public class StartupTests
 {
-    // The output split at each echoed command: [0] is what start-up printed, [i] the i-th command and what it printed.
-    static string[] Sections(string output) => ("\n" + output).Split("\n> ");
-
     [Fact]
     public void StartupWithUserThenMainScreenButtons()
     {
@@ -36,7 +34,7 @@ dump Intelligence
 "));
         // loading: 0% at first, 8 of 9 steps after a frame (the face config waits half a second)
         Assert.Contains("Label UILabel.text=\"0%\"", s[1]);
-        Assert.Contains("Slider UISlider.value=0\n", s[1].Replace("\r", ""));
+        Assert.Contains("Slider UISlider.value=0\n", s[1]);
         Assert.Contains("Label UILabel.text=\"88%\"", s[3]);
         Assert.Contains("Slider UISlider.value=0.88", s[3]);
         Assert.Contains("开始读取身材数据 用户：u001", s[1]);
@@ -73,7 +71,7 @@ dump Intelligence
         Assert.DoesNotContain("开始读取身材数据", s[1]);
         Assert.Contains("phone: UnityCallPhoneInitOver()", s[1]); // loading still reached 9 of 9
         Assert.Contains("跳转MainScene", s[1]);
-        Assert.Contains("Role rot=(-0, 180, -0)\n", s[2].Replace("\r", ""));
+        Assert.Contains("Role rot=(-0, 180, -0)\n", s[2]);
         foreach (string cm in new[] { "170cm", "90cm", "70cm", "95cm" }) Assert.Contains($"right UILabel.text=\"{cm}\"", s[4]);
     }
 

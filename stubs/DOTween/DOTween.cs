@@ -50,7 +50,7 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration)
         {
             Tweener t = new Tweener { target = target, from = target.localPosition.x, to = endValue, duration = duration };
             DOTweenComponent.Add(t);

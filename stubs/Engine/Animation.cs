@@ -8,9 +8,6 @@ namespace UnityEngine
     {
         public float time;
         public string functionName;
-        public string stringParameter;
-        public float floatParameter;
-        public int intParameter;
     }
 
     public sealed class AnimationClip : Object
@@ -18,7 +15,6 @@ namespace UnityEngine
         public float length = 1f;
         public WrapMode wrapMode;
         internal List<AnimationEvent> eventList = new List<AnimationEvent>();
-        public AnimationEvent[] events { get => eventList.ToArray(); set => eventList = new List<AnimationEvent>(value); }
         public void AddEvent(AnimationEvent e) => eventList.Add(e);
     }
 
@@ -50,7 +46,6 @@ namespace UnityEngine
             if (c == null) { Debug.LogWarning("The animation state " + name + " could not be played because it couldn't be found!"); return false; }
             return Start(c);
         }
-        public void CrossFade(string name) => Play(name);
         bool Start(AnimationClip c)
         {
             playing = c; startedAt = lastT = Time.time;

@@ -17,7 +17,6 @@ namespace UnityEngine
         }
 
         public Object mainAsset => assets.FirstOrDefault();
-        public Object LoadAsset(string name) => assets.FirstOrDefault(a => a.name == name);
         public T[] LoadAllAssets<T>() where T : Object => assets.OfType<T>().ToArray();
         public Object[] LoadAllAssets(Type type) => assets.Where(type.IsInstanceOfType).ToArray();
         public void Unload(bool unloadAllLoadedObjects) { if (unloadAllLoadedObjects) foreach (var a in assets) DestroyImmediate(a); }

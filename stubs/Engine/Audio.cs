@@ -9,8 +9,7 @@ namespace UnityEngine
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, playOnAwake = true, mute;
-        public float volume = 1;
+        public bool loop, playOnAwake = true;
         float startedAt = -1, pausedAt = -1;
         void Awake() { if (playOnAwake) Play(); }
         public void Play() { if (pausedAt >= 0) UnPause(); else startedAt = Time.time; }

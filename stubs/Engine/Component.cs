@@ -55,12 +55,10 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { foreach (var c in routines.ToArray()) if (c.name == methodName) Engine.StopRoutine(c); }
         public void StopCoroutine(IEnumerator routine) { foreach (var c in routines.ToArray()) if (c.root == routine) Engine.StopRoutine(c); }
         public void StopCoroutine(Coroutine routine) { if (routine != null) Engine.StopRoutine(routine); }
-        public void StopAllCoroutines() { foreach (var c in routines.ToArray()) Engine.StopRoutine(c); }
 
         public void Invoke(string methodName, float time) => Engine.invokes.Add(new Engine.Inv { mb = this, name = methodName, at = Time.time + time, rate = -1 });
         public void InvokeRepeating(string methodName, float time, float repeatRate) => Engine.invokes.Add(new Engine.Inv { mb = this, name = methodName, at = Time.time + time, rate = repeatRate });
         public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.mb == (object)this);
         public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.mb == (object)this && i.name == methodName);
-        public bool IsInvoking(string methodName) => Engine.invokes.Exists(i => i.mb == (object)this && i.name == methodName);
     }
 }

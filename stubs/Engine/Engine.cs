@@ -248,17 +248,15 @@ namespace UnityEngine
         public bool MoveNext() => keepWaiting;
         public void Reset() { }
     }
-    public class AsyncOperation : YieldInstruction { public bool isDone; public float progress; public bool allowSceneActivation = true; }
+    public class AsyncOperation : YieldInstruction { public bool isDone; public float progress; }
 
     public static class Time
     {
         const float Frame = 1f / 60f;
         public static float timeScale = 1f;
         public static float deltaTime => Frame * timeScale;
-        public static float unscaledDeltaTime => Frame;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
         public static int frameCount { get; private set; }
         internal static void Advance() { time += deltaTime; unscaledTime += Frame; frameCount++; }
         internal static void Reset() { time = unscaledTime = 0; frameCount = 0; timeScale = 1f; }

@@ -2,7 +2,7 @@
 namespace UnityEngine
 {
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-    public struct Touch { public int fingerId; public Vector2 position, deltaPosition; public TouchPhase phase; }
+    public struct Touch { public Vector2 position, deltaPosition; public TouchPhase phase; }
     public enum KeyCode { None = 0, Escape = 27, Home = 278 }
     public enum EventType { MouseDown = 0, MouseUp = 1, Repaint = 7, Layout = 8 }
     public class Event
@@ -39,7 +39,6 @@ namespace UnityEngine
         public static Touch GetTouch(int i) => new Touch { phase = TouchPhase.Moved, deltaPosition = touch.Value, position = new Vector2(Screen.width / 2f, Screen.height / 2f) };
         public static bool GetKeyDown(KeyCode k) => k != KeyCode.None && key == k;
         public static bool GetMouseButton(int b) => b == button || b == 0 && dbl;
-        public static bool GetMouseButtonDown(int b) => b == 0 && dbl;
         public static float GetAxis(string axis) => axis == "Mouse X" ? (touch ?? mouse).x : axis == "Mouse Y" ? (touch ?? mouse).y : 0f; // a touch drives the mouse axes too
     }
 }

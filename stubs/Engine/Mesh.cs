@@ -33,7 +33,6 @@ namespace UnityEngine
             set => m_SubMeshes = new[] { C(value) };
         }
         public int[] GetTriangles(int submesh) => C(m_SubMeshes[submesh]);
-        public void SetTriangles(int[] t, int submesh) { if (submesh >= m_SubMeshes.Length) subMeshCount = submesh + 1; m_SubMeshes[submesh] = C(t); }
         public void Clear()
         {
             m_Vertices = new Vector3[0]; m_Normals = new Vector3[0]; m_UV = m_UV2 = m_UV3 = new Vector2[0];
@@ -55,10 +54,8 @@ namespace UnityEngine
         }
         public int blendShapeCount => shapes.Count;
         public string GetBlendShapeName(int i) => shapes[i].name;
-        public int GetBlendShapeIndex(string name) => shapes.FindIndex(s => s.name == name);
         public void AddBlendShapeFrame(string name, float weight, Vector3[] deltaVertices, Vector3[] deltaNormals, Vector3[] deltaTangents)
             => shapes.Add(new BlendShape { name = name, weight = weight, deltas = C(deltaVertices) });
-        public void ClearBlendShapes() => shapes.Clear();
 
         // vertices plus each blend shape's deltas times weight/frameWeight (BakeMesh helper)
         internal Vector3[] Blended(IList<float> weights)

@@ -15,13 +15,9 @@ namespace UnityEngine
 
     public class CapsuleCollider : Collider
     {
-        public float radius = 0.5f, height = 2f;
-        public Vector3 center;
-        public int direction = 1;
     }
 
     public class Rigidbody : Component
     {
-        public bool useGravity = true, isKinematic;
     }
 }

@@ -30,12 +30,6 @@ namespace UnityEngine
 
     public class MeshRenderer : Renderer { }
 
-    public class MeshFilter : Component
-    {
-        public Mesh sharedMesh;
-        public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
-    }
-
     public class SkinnedMeshRenderer : Renderer
     {
         [SerializeField] Mesh m_Mesh;
@@ -145,7 +139,7 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public RenderTexture targetTexture;
-        public float fieldOfView = 60, orthographicSize = 5, depth;
+        public float depth;
         public bool orthographic;
         public static Camera main
         {

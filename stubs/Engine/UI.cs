@@ -4,14 +4,12 @@ namespace UnityEngine.UI
     public class Slider : MonoBehaviour
     {
         [SerializeField] float m_MinValue = 0, m_MaxValue = 1, m_Value;
-        [SerializeField] bool m_WholeNumbers;
         public float minValue { get => m_MinValue; set { m_MinValue = value; this.value = m_Value; } }
         public float maxValue { get => m_MaxValue; set { m_MaxValue = value; this.value = m_Value; } }
-        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; this.value = m_Value; } }
         public float value
         {
             get => m_Value;
-            set { float v = Mathf.Clamp(value, m_MinValue, m_MaxValue); m_Value = m_WholeNumbers ? Mathf.Round(v) : v; }
+            set => m_Value = Mathf.Clamp(value, m_MinValue, m_MaxValue);
         }
     }
 

@@ -17,13 +17,11 @@ namespace StubServer
         static HttpListener listener;
         static string dir;
         static JsonObject figures;
-        static readonly List<string> tried = new List<string>();
         static readonly List<JsonObject> subUsers = new List<JsonObject>();
 
         public static int Start(string dataDir)
         {
             dir = Path.GetFullPath(dataDir);
-            tried.Clear();
             subUsers.Clear();
             figures = ReadJson(Path.Combine(dir, "figures.json")) as JsonObject ?? new JsonObject();
             string persisted = Environment.GetEnvironmentVariable("STUB_FIGURES_FILE");
@@ -104,7 +102,6 @@ namespace StubServer
                 return new JsonObject { ["code"] = "200", ["path"] = "http://" + host + "/SceneConfig.json" }.ToJsonString();
             if (Is(s, "u", "saveTried", "v1.0") && s.Length == 5)
             {
-                tried.Add(s[3] + "/" + s[4]);
                 Console.WriteLine("server: tried " + s[3] + " " + s[4]);
                 return "{\"code\":\"200\"}";
             }
