@@ -43,6 +43,7 @@ dump WalkSceneUI(Clone)
 click TingZhiBtn
 click HuiFuBtn
 dump WalkSceneUI(Clone)
+get Music AudioSource.isPlaying
 click FenXiangBtn
 dump ""DontDestoryObject/UI Root/Camera""
 click FanHuiBtn
@@ -77,9 +78,10 @@ get Role TouchHandle.enabled
         Assert.Equal(t0, t1);
         Assert.Contains("BoFangBtn", Sec("dump WalkSceneUI"));
         Assert.DoesNotContain("TingZhiBtn", Sec("dump WalkSceneUI"));
-        Assert.Contains("isPlaying = True", s.Last(x => x.StartsWith("get Music AudioSource.isPlaying")));
+        Assert.Contains("isPlaying = True", After("click BoFangBtn", 2));
         Assert.DoesNotContain("BoFangBtn", After("click BoFangBtn", 3));
-        // restart after a pause: pause shown again
+        // restart after a pause: pause shown again, the music on again
+        Assert.Contains("isPlaying = True", After("click HuiFuBtn", 2));
         Assert.Contains("TingZhiBtn", After("click HuiFuBtn", 1));
         Assert.DoesNotContain("BoFangBtn", After("click HuiFuBtn", 1));
         // photo: passed to the phone, WalkSceneUI and the photo shown again

@@ -41,6 +41,7 @@ frames 3
 set Communicate Communicate.bodyChanging false
 frames 2
 dump Model
+send Communicate setPersonParam 170,94,70,92,39,45,92,62,33,33,60,40
 send Communicate changeFace {""texture_url"":""http://server.example:8271/web/face1.png""}
 dump Model/Role/head
 send Communicate changeFace {""texture_url"":""http://server.example:8271/web/face9.png""}
@@ -89,7 +90,7 @@ dump
         string p2 = Part(o, "dump Canvas/UISetBodySize/Panel2");
         Assert.Contains("LegLength Slider.value=0.3", p2);
         Assert.Contains("\"46cm\"", p2);
-        Assert.Contains("Panel1 pos=(2155.111, 576, 0)", Part(o, "dump Canvas/UISetBodySize/Panel1")); // slid towards panel 2
+        Assert.Contains("Panel1 pos=(-2155.111, 576, 0)", Part(o, "dump Canvas/UISetBodySize/Panel1")); // slid left towards panel 2
         // submit: calculation offsets stored, sizes added for u001, users listed, role turns again
         string sub = Part(o, "send Communicate UISubmit");
         Assert.Contains("BAKEMESH Compete1", sub);
@@ -108,7 +109,7 @@ dump
         // garments: masks per bundle code; the dress takes the top off; the same shoe again takes it
         // (and its mask) off; the skirt waits for the body, then takes the dress off
         var masks = Regex.Matches(o, @"asstr(\d{36})").Select(m => m.Groups[1].Value.TrimEnd('0')).ToArray();
-        Assert.Equal(new[] { "11111001", "", "11100001111", "1110000111100000011", "11100001111", "", "00000000111" }, masks);
+        Assert.Equal(new[] { "11111001", "", "11100001111", "1110000111100000011", "11100001111", "", "00000000111", "" }, masks); // last: setPersonParam undresses, skirt mask off
         Assert.DoesNotContain("实例化模型", Part(o, "frames 3", 1)); // waits while bodyChanging
         string model = Part(o, "dump Model");
         Assert.Contains("  qunzi Animation.playing=", model);

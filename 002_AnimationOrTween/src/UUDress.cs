@@ -225,7 +225,7 @@ public class UUDress : MonoBehaviour {
 		// Starts at 1 so slot 0, the role, is never destroyed.
 		for (int cloth = 1; cloth < u.Length; cloth++) {
 			if(u[cloth] != null){
-				Destroy(u[cloth]);
+				fillBodyHole(cloth);
 				u[cloth] = null;
 			}
 			

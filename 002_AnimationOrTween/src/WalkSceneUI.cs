@@ -68,6 +68,7 @@ public class WalkSceneUI : BaseUI
     void OnClickHuiFuBtn(GameObject go)
     {
         TSingleton<RoleBehaviorController>.Instance.RoleStart();
+        TSingleton<AudioManager>.Instance.PlayAllClip();
         // Restart shows pause even if the walk was paused, because the walk resumes.
         TSingleton<RoleBehaviorController>.Instance.TShow();
         boFangBtn.gameObject.SetActive(false);
