@@ -39,7 +39,8 @@ public class DressingTests
             Acc("眼镜", "yanjing01") + Acc("项链", "xianglian01") + Acc("耳环", "erhuan01") + "dump ShowMsgUI\ndump \"DontDestoryObject/Role/Model\"\n" + // [41..45]
             "click XieZhuangBtn\nframes 2\ndump Equip\ndump MainUI(Clone)\n" + Uv3 + Skirt + "frames 2\nclick DianBtn\n" + // [46..53]
             "click RolePropertyBtn\nwait 1\nclick AccurateBtn\nwait 1\nclick \"DontDestoryObject/UI Root/Camera/SetHeadUI(Clone)/Accurate/XiongWeiSlider/Reduce\"\n" +
-            "click EnterBtn\nframes 2\ndump Equip\n" + Top + TopVerts;  // [54..63]
+            "click EnterBtn\nframes 2\ndump Equip\n" + Top + TopVerts +  // [54..63]
+            Acc("眼镜", "missing") + IsDress + "click DianBtn\n";  // [64..66]
         string[] s = PlayerRun.Sections(PlayerRun.Run("--scene LoadScene --user u001", script));
         // (1) the top: slot 3, ClothItem + ClothControl (its phone101 level), body masked under it, buttons on, sku saved
         Assert.Contains("body SkinnedMeshRenderer.sharedMesh.uv3 = []", s[2]);
@@ -83,6 +84,10 @@ public class DressingTests
         // a changed figure confirmed with Enter undresses; the next top is moved by LerpList through uv2
         Assert.DoesNotContain("(Clone)", s[61]);
         Assert.NotEqual(FileVerts, s[63].Substring(s[63].IndexOf('[')).Trim());
+        // a failed accessory download ends in its own branch: logged, dressing open again, 店 still answers
+        Assert.Contains("missing_tex.json", s[64]);
+        Assert.Contains("IsDress = True", s[65]);
+        Assert.Contains("phone: MainUIDianBtnOnClick(brand01)", s[66]);
     }
 
     [Fact]

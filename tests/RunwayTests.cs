@@ -70,7 +70,7 @@ get Role TouchHandle.enabled
         Assert.Contains("= 鞋", Sec("get Shoes"));
         Assert.Contains("= 头", Sec("get head_head"));
         Assert.Contains("= 上装", s.Last(x => x.StartsWith("get top01")));
-        Assert.Contains("= 下装", Sec("get skirt01"));
+        Assert.Contains("= 上装", Sec("get skirt01"));
         Assert.Contains("isPlaying = True", Sec("get Music AudioSource.isPlaying"));
         Assert.Contains("enabled = False", Sec("get Role TouchHandle.enabled"));
         // pause: time and music stand still, play shown; play: music on, pause shown

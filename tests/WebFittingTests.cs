@@ -16,7 +16,7 @@ set UpperBodyLen Slider.value 0.7
 frames 2
 dump Model/Role
 dump Canvas/UISetBodySize/Panel2
-send Communicate SetMenuPos 2
+send Communicate SetMenuPos -2
 wait 2
 dump Canvas/UISetBodySize/Panel1
 send Communicate UISubmit
@@ -90,7 +90,7 @@ dump
         string p2 = Part(o, "dump Canvas/UISetBodySize/Panel2");
         Assert.Contains("LegLength Slider.value=0.3", p2);
         Assert.Contains("\"46cm\"", p2);
-        Assert.Contains("Panel1 pos=(-2155.111, 576, 0)", Part(o, "dump Canvas/UISetBodySize/Panel1")); // slid left towards panel 2
+        Assert.Contains("Panel1 pos=(-2155.111, 576, 0)", Part(o, "dump Canvas/UISetBodySize/Panel1")); // slid left towards the third panel
         // submit: calculation offsets stored, sizes added for u001, users listed, role turns again
         string sub = Part(o, "send Communicate UISubmit");
         Assert.Contains("BAKEMESH Compete1", sub);

@@ -970,16 +970,16 @@ public class DressManager : MonoBehaviour
         string strmodel = arrmodel[arrmodel.Length - 1];
         WWW spTex = new WWW((LoadManager.Instance.TexPathFace + strtex).Trim());
         yield return spTex;
-        Texture[] arrTex = spTex.assetBundle.LoadAllAssets<Texture>();
 
         if (spTex.error == null)
         {
+            Texture[] arrTex = spTex.assetBundle.LoadAllAssets<Texture>();
             WWW spModel = new WWW((LoadManager.Instance.TexPathFace + strmodel).Trim());
             yield return spModel;
-            GameObject[] arrModel = spModel.assetBundle.LoadAllAssets<GameObject>();
 
             if (spModel.error == null)
             {
+                GameObject[] arrModel = spModel.assetBundle.LoadAllAssets<GameObject>();
                 AddAccToRole(new ClothAssetData(arrTex[0], arrModel[0], cfg));
             }
             else
@@ -987,7 +987,6 @@ public class DressManager : MonoBehaviour
                 Debug.Log(spModel.error);
                 spTex.assetBundle.Unload(false);
                 spTex.Dispose();
-                spModel.assetBundle.Unload(false);
                 spModel.Dispose();
                 IsDress = true;
                 yield break;
@@ -1000,7 +999,6 @@ public class DressManager : MonoBehaviour
         else
         {
             Debug.Log(spTex.error);
-            spTex.assetBundle.Unload(false);
             spTex.Dispose();
             IsDress = true;
             yield break;

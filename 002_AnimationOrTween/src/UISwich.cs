@@ -841,7 +841,7 @@ public class UISwich : MonoBehaviour
     /// </summary>
     public void SetMenuPos(int nms)
     {
-        currentPanel = -nms;
+        currentPanel = nms;
     }
 
 }

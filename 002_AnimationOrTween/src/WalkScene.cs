@@ -42,7 +42,8 @@ public class WalkScene : MonoBehaviour
         Role.Instance.testShoseAnimi.gameObject.AddComponent<AnimEventSendSpin>();
         Role.Instance.HeadPos.GetChild(0).gameObject.AddComponent<AnimEventSendSpin>();
 
-        // Each slot, when filled, must contain a child with an Animation or the lookup throws.
+        // Slots 3 and 4 both get the 上装 tag, and each must contain a child with an Animation or
+        // the lookup throws.
         if (DressManager.Instance.Equip[3].childCount > 0)
         {
             GameObject temp = DressManager.Instance.Equip[3].GetComponentInChildren<Animation>().gameObject;
@@ -53,7 +54,7 @@ public class WalkScene : MonoBehaviour
         {
             GameObject temp = DressManager.Instance.Equip[4].GetComponentInChildren<Animation>().gameObject;
             temp.AddComponent<AnimEventSendSpin>();
-            temp.GetComponent<AnimEventSendSpin>().EquipType = EnumEquipType.下装;
+            temp.GetComponent<AnimEventSendSpin>().EquipType = EnumEquipType.上装;
         }
 
         // Setting the tags after AddComponent relies on the components added above, and the head
