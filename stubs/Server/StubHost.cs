@@ -85,7 +85,7 @@ namespace StubServer
             if (Is(s, "u", "getFigureData", "v1.0") && s.Length == 4)
             {
                 var f = figures[s[3]];
-                return f == null ? "{\"code\":\"200\",\"data\":{}}" : new JsonObject { ["code"] = "200", ["data"] = f.DeepClone() }.ToJsonString();
+                return new JsonObject { ["code"] = "200", ["data"] = f?.DeepClone() ?? new JsonObject() }.ToJsonString();
             }
             if (Is(s, "u", "saveFigureData", "v1.0") && s.Length == 8)
             {
