@@ -40,7 +40,10 @@ public class DressingTests
             "click XieZhuangBtn\nframes 2\ndump Equip\ndump MainUI(Clone)\n" + Uv3 + Skirt + "frames 2\nclick DianBtn\n" + // [46..53]
             "click RolePropertyBtn\nwait 1\nclick AccurateBtn\nwait 1\nclick \"DontDestoryObject/UI Root/Camera/SetHeadUI(Clone)/Accurate/XiongWeiSlider/Reduce\"\n" +
             "click EnterBtn\nframes 2\ndump Equip\n" + Top + TopVerts +  // [54..63]
-            Acc("眼镜", "missing") + IsDress + "click DianBtn\n";  // [64..66]
+            Acc("眼镜", "missing") + IsDress + "click DianBtn\n" +  // [64..66]
+            Item("52", "套装1", "sku-suit02", U + "cloth/top01_tex.json", U + "suit/suit01.json", "b") + IsDress + "dump Equip\n" + // [67..69]
+            Item("70", "包", "sku-bag", "a", "b", "b") + IsDress + Item("52", "套装1", "sku-e4", "", "cloth/top01_tex.json", "b") + IsDress + // [70..73]
+            "get LoadingUI GameObject.activeSelf\n";  // [74]
         string[] s = PlayerRun.Sections(PlayerRun.Run("--scene LoadScene --user u001", script));
         // (1) the top: slot 3, ClothItem + ClothControl (its phone101 level), body masked under it, buttons on, sku saved
         Assert.Contains("body SkinnedMeshRenderer.sharedMesh.uv3 = []", s[2]);
@@ -66,7 +69,7 @@ public class DressingTests
             "网格资源加载失败", "missing_mesh.json网格加载失败", "下载错误，请稍后再试！" }) Assert.Contains($"UILabel.text=\"{m}\"", s[33]);
         Assert.Contains("    dress01(Clone)", s[34]);
         string all = string.Join("\n", s);
-        Assert.Equal(new[] { "top01", "skirt01", "suit01", "skirt01", "dress01", "skirt01", "top01" },
+        Assert.Equal(new[] { "top01", "skirt01", "suit01", "skirt01", "dress01", "skirt01", "top01", "suit02" },
             all.Split('\n').Where(l => l.StartsWith("server: tried u001 sku-")).Select(l => l.Substring(23)));
         // (4) accessories on their anchors with their offsets, off again on a repeat
         Assert.Contains("IsDress = True", s[38]);
@@ -88,6 +91,14 @@ public class DressingTests
         Assert.Contains("missing_tex.json", s[64]);
         Assert.Contains("IsDress = True", s[65]);
         Assert.Contains("phone: MainUIDianBtnOnClick(brand01)", s[66]);
+        // a suit with its own texture goes to slot 3 in place of all that was worn
+        Assert.Contains("IsDress = True", s[68]);
+        Assert.Contains("  Equip3\n    suit01(Clone) Animation.playing=idle\n      suit_01_m SkinnedMeshRenderer.textures=[top01]\n  Equip4\n  Equip5", s[69]);
+        // a bag loads nothing, and a suit bundle with no model closes the loading mask: dressing open again each time
+        Assert.Contains("IsDress = True", s[71]);
+        Assert.Contains("NewDress no found assets", s[72]);
+        Assert.Contains("IsDress = True", s[73]);
+        Assert.Contains("GameObject.activeSelf = False", s[74]);
     }
 
     [Fact]
@@ -105,9 +116,9 @@ public class DressingTests
         Assert.Equal(new[] { T.风衣, T.大衣, T.连衣裙, T.衣裙套装 }, dm.GetClothMutexType((int)T.短裙));
         List<T> suit = dm.GetClothMutexType((int)T.套装1);
         Assert.Contains(T.套装2, suit); Assert.Contains(T.铅笔裤, suit); Assert.DoesNotContain(T.套装1, suit);
-        // slots: tops (and the 吊带裙, 礼服, 婚纱) to 3, bottoms to 4, an unknown category to -1
+        // slots: tops (and the 吊带裙, 礼服, 婚纱) and suits to 3, bottoms to 4, an unknown category to -1
         MethodInfo pos = typeof(DressManager).GetMethod("GetCorrespondingPosition", BindingFlags.Instance | BindingFlags.NonPublic);
-        Assert.Equal(new object[] { 3, 4, 3, 3, 4, -1 }, new[] { "13", "30", "26", "34", "51", "52" }.Select(c => pos.Invoke(dm, new object[] { c })));
+        Assert.Equal(new object[] { 3, 4, 3, 3, 4, 3, 3, -1 }, new[] { "13", "30", "26", "34", "51", "52", "53", "99" }.Select(c => pos.Invoke(dm, new object[] { c })));
         Engine.Reset();
     }
 

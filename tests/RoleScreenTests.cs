@@ -111,10 +111,11 @@ dump {G}""
             Assert.Contains("MainUI(Clone)", s[51]); Assert.DoesNotContain("SetHeadUI", s[51]);
             Assert.Contains("mainTexture=hair_02\n    SelectIcon", s[56]);
 
-            // the next start-up reads the saved figure back
-            s = Sections(PlayerRun.Run("--scene LoadScene --user u001", "wait 5\ndump BaseMesh\n"));
+            // the next start-up reads the saved figure back; a cm more on the presets' height slider keeps the proportions
+            s = Sections(PlayerRun.Run("--scene LoadScene --user u001", $"wait 5\ndump BaseMesh\nclick RolePropertyBtn\nwait 1\nclick IntelligenceBtn\nwait 1\nclick {P}/Intelligence/ShenGaoSlider/Reduce\"\nclick EnterBtn\n"));
             Assert.Contains("{\"code\":\"200\",\"data\":{\"height\":165,\"chest\":100,\"waist\":80,\"hip\":102}}", s[1]);
             Assert.Contains("BaseMesh blend.BS肥胖=31.061 blend.BSshaofei低臀=25.227 blend.BS胖=32.576", s[2]);
+            Assert.Contains("u/saveFigureData/v1.0/u001/166/100.606064/80.48485/102.61819", s[8]);
         }
         finally { Environment.SetEnvironmentVariable("STUB_FIGURES_FILE", null); File.Delete(file); }
     }
@@ -164,6 +165,18 @@ dump {G}""
         Assert.Equal(Vector3.one, role.transform.localScale);
         foreach (int i in new[] { 0, 1, 2, 3, 14, 15 }) Blend(i, 0);
         Assert.Equal(170f, GlobeData.RoleShenGao); Assert.Equal(110f, GlobeData.RoleXiongWeiMax);
+    }
+
+    [Fact]
+    public void RemovingTheHeadEmptiesItsAnchor()
+    {
+        Engine.Reset();
+        var role = Go("Role").AddComponent<Role>();
+        role.HeadPos = Go("HeadPos", role.transform).transform;
+        for (int i = 0; i < 3; i++) Go("head" + i, role.HeadPos);
+        TSingleton<HeadManager>.Instance.RemoveImmediateHead();
+        Assert.Equal(0, role.HeadPos.childCount);
+        Engine.Reset();
     }
 
     [Fact]

@@ -382,7 +382,9 @@ public class ClothControl:MonoBehaviour
 			}else {
 				for (int j = 0; j < toH_List.Count; j++) {
 					if (toH_List[j].TYPE == "1") {
-						_newVC[i] = _newVC[i] + _normals[i] * 0.01f;
+						if (ClothManager.PointInPolygon(toH_List[j].A.Length, toH_List[j].A, toH_List[j].B, _newVC[i].x, _newVC[i].y)) {
+							_newVC[i] = _newVC[i] + _normals[i] * 0.01f;
+						}
 					}
 				}
 			}

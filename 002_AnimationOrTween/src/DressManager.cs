@@ -159,6 +159,8 @@ public class DressManager : MonoBehaviour
             else
             {
                 Debug.Log("NewDress no found assets");
+                IsDress = true;
+                UIManager.Instance.CloseLoadingUI();
             }
             // Unload(false) keeps the objects already loaded from the bundle, so the instantiated
             // copy keeps its assets.
@@ -484,6 +486,10 @@ public class DressManager : MonoBehaviour
         {
             func(cfg);
         }
+        else
+        {
+            IsDress = true;
+        }
     }
     /// <summary>
     /// 根据json 获得服饰配置信息
@@ -542,8 +548,7 @@ public class DressManager : MonoBehaviour
     /// </summary>
     private DelegateEquip LoadLogic(string name)
     {
-        // Any subcategory not listed takes the garment path. "包" returns null, so nothing loads,
-        // and IsDress stays false.
+        // Any subcategory not listed takes the garment path. "包" returns null, so nothing loads.
         DelegateEquip func = LoadEquipAssets_20161208;
         switch (name)//(类型名)
         {
@@ -699,6 +704,7 @@ public class DressManager : MonoBehaviour
         else
         {
             ShowMsgUI.Instance.ShowMsg("贴图资源加载失败", 1f, Vector3.zero);
+            tex.Dispose();
             tex = null;
         }
         step++;
@@ -726,6 +732,7 @@ public class DressManager : MonoBehaviour
         else
         {
             ShowMsgUI.Instance.ShowMsg("网格资源加载失败", 1f, Vector3.zero);
+            mesh.Dispose();
             mesh = null;
         }
         step++;
@@ -816,7 +823,7 @@ public class DressManager : MonoBehaviour
     {
         for (int i = 0; i < Equip.Length; i++)
         {
-            if (Equip[i].childCount > 0)
+            while (Equip[i].childCount > 0)
             {
                 // The object is deactivated first so that it stops rendering and animating before
                 // DestroyImmediate.
@@ -1104,6 +1111,8 @@ public class DressManager : MonoBehaviour
     private void InstanceShose(ClothAssetData acc)  //穿鞋
     {
         GameObject go = Instantiate(acc.mesh);
+        go.AddComponent<ClothItem>();
+        go.GetComponent<ClothItem>().cfg = acc.cfg;
         go.transform.rotation = Role.Instance.transform.rotation;
         go.transform.localScale = Role.Instance.transform.localScale;
         SkinnedMeshRenderer skm = go.GetComponentInChildren<SkinnedMeshRenderer>();
@@ -1389,6 +1398,12 @@ public class DressManager : MonoBehaviour
             case "51":
                 index = 4;    //铅笔裤
                 break;
+            case "52":
+                index = 3;    //套装1
+                break;
+            case "53":
+                index = 3;    //套装2
+                break;
         }
         Debug.Log("根据分类获得位置方法被调用完毕！ index : " + index);
         return index;
@@ -1432,6 +1447,7 @@ public class DressManager : MonoBehaviour
         {
             Debug.Log(www.error);
         }
+        www.Dispose();
         UIManager.Instance.CloseLoadingUI();
     }
 

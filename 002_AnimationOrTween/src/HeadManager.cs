@@ -52,9 +52,8 @@ public class HeadManager : TSingleton<HeadManager>
     /// </summary>
     public void RemoveImmediateHead()
     {
-        // Because childCount drops with each DestroyImmediate, an ascending index skips children;
-        // with two heads only the first is removed.
-        for (int i = 0; i < Role.Instance.HeadPos.childCount; i++)
+        // This walks backwards, because childCount drops with each DestroyImmediate.
+        for (int i = Role.Instance.HeadPos.childCount - 1; i >= 0; i--)
         {
             GameObject.DestroyImmediate(Role.Instance.HeadPos.GetChild(i).gameObject);
         }

@@ -89,13 +89,14 @@ public class IntelligenceUI : MonoBehaviour
     private void OnEnable()
     {
         //切换人体时--胸围
-        XiongWei = GlobeData.RoleXiongWei;
+        XiongWei = GlobeData.RoleXiongWei * GlobeData.BaseRoleShenGao / GlobeData.RoleShenGao;
         //切换人体时--腰围
-        YaoWei = GlobeData.RoleYaoWei;
+        YaoWei = GlobeData.RoleYaoWei * GlobeData.BaseRoleShenGao / GlobeData.RoleShenGao;
         //切换人体时--臀围
-        TunWei = GlobeData.RoleTunWei;
-        // XiongWei, YaoWei and TunWei hold the unscaled measurements that every height change
-        // multiplies by the new ratio. They are captured here before any slider event can fire.
+        TunWei = GlobeData.RoleTunWei * GlobeData.BaseRoleShenGao / GlobeData.RoleShenGao;
+        // XiongWei, YaoWei and TunWei hold the unscaled measurements (the current ones at base
+        // height) that every height change multiplies by the new ratio. They are captured here
+        // before any slider event can fire.
         ShenGaoSlider.value = GetSliderValueByValueCm(GlobeData.BaseRoleShenGaoMax, GlobeData.BaseRoleShenGaoMin, GlobeData.RoleShenGao, true);
         shenGaoLabel.text = (int)GlobeData.RoleShenGao + "cm";
     }
@@ -228,9 +229,9 @@ public class IntelligenceUI : MonoBehaviour
         GlobeData.RoleTunWei = item.cfg.FigureData[3];
 
         //刷新身体各参数
-        XiongWei = GlobeData.RoleXiongWei;
-        YaoWei = GlobeData.RoleYaoWei;
-        TunWei = GlobeData.RoleTunWei;
+        XiongWei = GlobeData.RoleXiongWei * GlobeData.BaseRoleShenGao / GlobeData.RoleShenGao;
+        YaoWei = GlobeData.RoleYaoWei * GlobeData.BaseRoleShenGao / GlobeData.RoleShenGao;
+        TunWei = GlobeData.RoleTunWei * GlobeData.BaseRoleShenGao / GlobeData.RoleShenGao;
 
         this.SynchronousHeight(GlobeData.RoleShenGao);
         this.SynchronousXiongWei(GlobeData.RoleXiongWei);

@@ -435,6 +435,7 @@ public class SetHeadUI : BaseUI
             if (item == listShowItem[i])
             {
                 listShowItem[i].OpenSelectIcon();
+                continue;
             }
             listShowItem[i].CloseSelectIcon();
         }

@@ -121,12 +121,14 @@ public class ShowPriceUI : BaseUI
                 Upper.transform.FindChild("BG").FindChild("Title").GetComponent<UILabel>().text = cfg.name;
 
                 Upper.transform.FindChild("BG").FindChild("Price").GetComponent<UILabel>().text = cfg.price;
+                Upper.transform.FindChild("BG").gameObject.SetActive(true);
                 Upper.transform.FindChild("BG01").gameObject.SetActive(false);
 
             }
             else
             {
                 Upper.transform.FindChild("BG01").FindChild("Title").GetComponent<UILabel>().text = cfg.name + " " + cfg.price;
+                Upper.transform.FindChild("BG01").gameObject.SetActive(true);
                 Upper.transform.FindChild("BG").gameObject.SetActive(false);
 
             }
@@ -154,6 +156,7 @@ public class ShowPriceUI : BaseUI
 
                 Lower.transform.FindChild("BG").FindChild("Price").GetComponent<UILabel>().text = lowerCfg.price;
 
+                Lower.transform.FindChild("BG").gameObject.SetActive(true);
                 Lower.transform.FindChild("BG01").gameObject.SetActive(false);
             }
             else
@@ -161,6 +164,7 @@ public class ShowPriceUI : BaseUI
 
                 Lower.transform.FindChild("BG01").FindChild("Title").GetComponent<UILabel>().text = lowerCfg.name +" "+ lowerCfg.price;
 
+                Lower.transform.FindChild("BG01").gameObject.SetActive(true);
                 Lower.transform.FindChild("BG").gameObject.SetActive(false);
             }
             

@@ -82,7 +82,7 @@ public class WalkSceneUI : BaseUI
         TSingleton<RoleBehaviorController>.Instance.RoleStart();
         TSingleton<AudioManager>.Instance.PlayAllClip();
         tingZhiBtn.gameObject.SetActive(true);
-        go.SetActive(false);
+        boFangBtn.gameObject.SetActive(false);
     }
 
     void OnClickFanHuiBtn(GameObject go)
