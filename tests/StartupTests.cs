@@ -1,7 +1,13 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using System.Text;
+using System.Threading;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using static PlayerRun;
 
@@ -83,15 +89,19 @@ dump Intelligence
    {""imgUrl"":""i1"",""texture"":""t1"",""model"":null},
    {""imgUrl"":null,""texture"":""t2"",""model"":""o2""}],
   ""position"":[1,2.5,3],""rotation"":[-79.5,270,180],""scale"":[1,1.5,0.5,9]},
- {""productId"":null,""mainImg"":""m2"",""sku"":null,""position"":[],""rotation"":null,""scale"":[]}]} ");
-        Assert.Equal(2, list.Count);
-        Config a = list[0], b = list[1];
+ {""productId"":null,""mainImg"":""m2"",""sku"":null,""position"":[],""rotation"":null,""scale"":[]},
+ {""mainImg"":""m3"",""sku"":[{""texture"":""t3""}]}]} ");
+        Assert.Equal(3, list.Count);
+        Config a = list[0], b = list[1], c = list[2];
         Assert.Equal(("p1", "m1", "i1", "t2", "o2"), (a.productId, a.mainImg, a.imgUrl, a.texture, a.model));
         Assert.Equal(new Vector3(1, 2.5f, 3), a.position);
         Assert.Equal(new Vector3(-79.5f, 270, 180), a.rotation);
         Assert.Equal(new Vector3(1, 1.5f, 0.5f), a.scale);
         Assert.Equal(("m2", null, null), (b.mainImg, b.productId, b.imgUrl));
         Assert.Equal(Vector3.zero, b.position);
+        // optional keys left out are read as absent, like null ones
+        Assert.Equal(("m3", "t3", null, null, null), (c.mainImg, c.texture, c.productId, c.imgUrl, c.model));
+        Assert.Equal((Vector3.zero, Vector3.zero, Vector3.zero), (c.position, c.rotation, c.scale));
         Assert.Empty(TSingleton<ConfigManager>.Instance.AnalyticData("{\"data\":[]}"));
     }
 
@@ -119,4 +129,76 @@ dump Intelligence
         Assert.Equal(("100%", 1f), (ui.LoadLabel.text, ui.LoadingSlider.value));
         Engine.Reset();
     }
+
+    // In-process start-up against a small server of the test's own: the scene config's address is looked up, its
+    // first fetch fails, and the figure store answers code 500 for the user; the holder object comes a few frames late.
+    [Fact]
+    public void StartupWaitsForTheHolderAndGetsPastAFailedSceneConfigAndAFigureCode500()
+    {
+        string root = Root(), dir = Tmp(), sceneUrl = GlobeData.SceneConfigUrl, serverUrl = GlobeData.ServerUrl;
+        var env = new[] { "UNITY_DATA_PATH", "UNITY_PERSISTENT_PATH", "WWW_HOSTS" };
+        var keep = env.Select(Environment.GetEnvironmentVariable).ToArray();
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port, configFetches = 0;
+        probe.Stop();
+        var http = new HttpListener();
+        http.Prefixes.Add($"http://127.0.0.1:{port}/");
+        http.Start();
+        new Thread(() =>
+        {
+            for (HttpListenerContext c; (c = Next(http)) != null; c.Response.Close())
+            {
+                string path = c.Request.Url.AbsolutePath, body = "{\"code\":\"500\"}";
+                if (path == "/scene/config") body = $"{{\"code\":\"200\",\"path\":\"http://127.0.0.1:{port}/SceneConfig.json\"}}";
+                else if (path == "/SceneConfig.json" && ++configFetches == 1) c.Response.StatusCode = 503;
+                else if (path == "/SceneConfig.json") body = File.ReadAllText(Path.Combine(root, "stubs", "Server", "data", "SceneConfig.json"));
+                else if (path != "/u/getFigureData/v1.0/u001") c.Response.StatusCode = 404;
+                byte[] b = Encoding.UTF8.GetBytes(body);
+                c.Response.OutputStream.Write(b, 0, b.Length);
+            }
+        }) { IsBackground = true }.Start();
+        Engine.Reset();
+        foreach (Type t in typeof(LoadUI).Assembly.GetTypes().Where(t => t.BaseType is { IsGenericType: true } b && b.GetGenericTypeDefinition() == typeof(TSingleton<>)))
+            t.BaseType.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        try
+        {
+            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(root, "002_AnimationOrTween", "Data"));
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_PATH", dir);
+            int p = StubServer.StubHost.Start(Path.Combine(root, "stubs", "Server", "data"));
+            Environment.SetEnvironmentVariable("WWW_HOSTS", $"server.example:8271=127.0.0.1:{p},assetserver.example=127.0.0.1:{p}");
+            GlobeData.SceneConfigUrl = $"http://127.0.0.1:{port}/scene/config";
+            GlobeData.ServerUrl = $"http://127.0.0.1:{port}/";
+            GlobeData.UserShenGao = GlobeData.BaseRoleShenGao;
+            Phone.User = "u001";
+            SceneManager.LoadSceneNow("LoadScene");
+            GameObject holder = GameObject.Find("DontDestoryObject");
+            holder.name = "NotYet";
+            Frames(5);
+            // no holder yet: LoadScene waits, frame after frame, and loading has not begun
+            Assert.Null(GlobeData.DontDestroyObject);
+            Assert.Empty(Phone.Calls);
+            holder.name = "DontDestoryObject";
+            Frames(120);
+            Assert.Same(holder, GlobeData.DontDestroyObject);
+            // the scene config came on the second fetch, through the lookup again; the figure step counted with the base figure
+            Assert.Equal(2, configFetches);
+            Assert.Equal(new[] { "bg01", "bg02", "scene_01" }, TSingleton<ConfigManager>.Instance.Scene.GetAll().Select(c => c.productId).Where(id => id != null));
+            Assert.Equal(GlobeData.BaseRoleShenGao, GlobeData.UserShenGao);
+            Assert.Equal(new[] { "UnityGetUserByPhone()", "UnityCallPhoneInitOver()" }, Phone.Calls);
+            Assert.NotNull(GameObject.Find("MainUI(Clone)"));
+        }
+        finally
+        {
+            http.Close();
+            StubServer.StubHost.Stop();
+            Engine.Reset();
+            GlobeData.SceneConfigUrl = sceneUrl;
+            GlobeData.ServerUrl = serverUrl;
+            for (int i = 0; i < env.Length; i++) Environment.SetEnvironmentVariable(env[i], keep[i]);
+            Directory.Delete(dir, true);
+        }
+    }
+
+    static HttpListenerContext Next(HttpListener l) { try { return l.GetContext(); } catch (Exception) { return null; } }
 }

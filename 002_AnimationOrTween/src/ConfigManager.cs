@@ -207,40 +207,40 @@ public class ConfigManager : TSingleton<ConfigManager>
         {
             Config config = new Config();
 
-            if (jd["data"][i]["productId"] != null)
+            if (JsonDataContainsKey(jd["data"][i], "productId") && jd["data"][i]["productId"] != null)
             {
                 config.productId = jd["data"][i]["productId"].ToString();
             }
 
-            if (jd["data"][i]["mainImg"] != null)
+            if (JsonDataContainsKey(jd["data"][i], "mainImg") && jd["data"][i]["mainImg"] != null)
             {
                 config.mainImg = jd["data"][i]["mainImg"].ToString();
             }
 
-            if (jd["data"][i]["sku"] != null)
+            if (JsonDataContainsKey(jd["data"][i], "sku") && jd["data"][i]["sku"] != null)
             {
                 // Every sku is visited in order and each field is overwritten, so when a product
                 // has several skus the last sku that carries imgUrl, texture or model wins.
                 for (int j = 0; j < jd["data"][i]["sku"].Count; j++)
                 {
-                    if (jd["data"][i]["sku"][j]["imgUrl"] != null)
+                    if (JsonDataContainsKey(jd["data"][i]["sku"][j], "imgUrl") && jd["data"][i]["sku"][j]["imgUrl"] != null)
                     {
                         config.imgUrl = jd["data"][i]["sku"][j]["imgUrl"].ToString();
                     }
 
-                    if (jd["data"][i]["sku"][j]["texture"] != null)
+                    if (JsonDataContainsKey(jd["data"][i]["sku"][j], "texture") && jd["data"][i]["sku"][j]["texture"] != null)
                     {
                         config.texture = jd["data"][i]["sku"][j]["texture"].ToString();
                     }
 
-                    if (jd["data"][i]["sku"][j]["model"] != null)
+                    if (JsonDataContainsKey(jd["data"][i]["sku"][j], "model") && jd["data"][i]["sku"][j]["model"] != null)
                     {
                         config.model = jd["data"][i]["sku"][j]["model"].ToString();
                     }
                 }
             }
 
-            if (jd["data"][i]["position"] != null)
+            if (JsonDataContainsKey(jd["data"][i], "position") && jd["data"][i]["position"] != null)
             {
                 // A non-empty array must hold at least three numbers: only indices 0 to 2 are
                 // read, so fewer throws and extra values are ignored. float.Parse uses the current
@@ -250,14 +250,14 @@ public class ConfigManager : TSingleton<ConfigManager>
                     config.position = new Vector3(float.Parse(jd["data"][i]["position"][0].ToString()), float.Parse(jd["data"][i]["position"][1].ToString()), float.Parse(jd["data"][i]["position"][2].ToString()));
                 }
             }
-            if (jd["data"][i]["rotation"] != null)
+            if (JsonDataContainsKey(jd["data"][i], "rotation") && jd["data"][i]["rotation"] != null)
             {
                 if (jd["data"][i]["rotation"].Count > 0)
                 {
                     config.rotation = new Vector3(float.Parse(jd["data"][i]["rotation"][0].ToString()), float.Parse(jd["data"][i]["rotation"][1].ToString()), float.Parse(jd["data"][i]["rotation"][2].ToString()));
                 }
             }
-            if (jd["data"][i]["scale"] != null)
+            if (JsonDataContainsKey(jd["data"][i], "scale") && jd["data"][i]["scale"] != null)
             {
                 if (jd["data"][i]["scale"].Count > 0)
                 {
@@ -291,6 +291,7 @@ public class ConfigManager : TSingleton<ConfigManager>
         {
             Debug.Log(www.error);
         }
+        www.Dispose();
     }
 
     private void GetAppFigureConfig(string str)
@@ -313,7 +314,7 @@ public class ConfigManager : TSingleton<ConfigManager>
             figureCfg.FigureData = new float[Figure.Length];
             for (int j = 0; j < Figure.Length; j++)
             {
-                figureCfg.FigureData[j] = float.Parse(Figure[j]);
+                figureCfg.FigureData[j] = float.Parse(Figure[j], System.Globalization.CultureInfo.InvariantCulture);
             }
             figureCfg.icon = jd[i]["icon"].ToString();
             this.FigureData.Add(figureCfg);

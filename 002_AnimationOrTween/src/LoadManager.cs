@@ -119,8 +119,9 @@ using System.IO;
             {
                 
                 // Only the first texture in the bundle is passed on; an empty bundle throws here.
-                // The bundle is never unloaded, so a second load of the same bundle can fail.
+                // The bundle is unloaded (its textures kept), so the same bundle can load again.
                 Texture[] arrTex = www.assetBundle.LoadAllAssets<Texture>();
+                www.assetBundle.Unload(false);
                 callBack(arrTex[0]);
             
                 

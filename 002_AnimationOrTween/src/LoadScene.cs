@@ -10,6 +10,7 @@ public class LoadScene : MonoBehaviour {
         // The asset bundle cache is limited to 500 * 1024 * 1024 = 524288000 bytes.
         Caching.maximumAvailableDiskSpace = 500 * 1024 * 1024;
         GetDontDestroyObject();
+        if (GlobeData.DontDestroyObject == null) return;
         DontDestroyOnLoad(GlobeData.DontDestroyObject);
 
         TSingleton<UIManager>.Instance.OpenUI(EnumUIType.LOADUI);
@@ -18,7 +19,7 @@ public class LoadScene : MonoBehaviour {
     /// <summary>
     /// 用于游戏过程中场景载入时保存不会被销毁的物体
     /// </summary>
-    static void GetDontDestroyObject()
+    void GetDontDestroyObject()
     {
         GlobeData.DontDestroyObject = GameObject.Find("DontDestoryObject");
         if (GlobeData.DontDestroyObject != null)
@@ -27,9 +28,9 @@ public class LoadScene : MonoBehaviour {
         }
         else
         {
-            // This retries at once with no frame yield, so if the object is missing it recurses
-            // until the stack overflows.
-            GetDontDestroyObject();
+            // Not there yet: Start runs again through Invoke, after this frame's updates, and
+            // looks once more; the frames go on meanwhile.
+            Invoke("Start", 0);
         }
     }
 

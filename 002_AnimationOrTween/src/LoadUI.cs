@@ -270,11 +270,11 @@ public class LoadUI : BaseUI
             }
             else
             {
-                // Overwrites the lookup URL with the real config address, so any retry after this
-                // point requests the config address itself as if it were the envelope.
-                GlobeData.SceneConfigUrl = data["path"].ToString();
+                // The real config address is kept apart from the lookup URL, so a retry asks the
+                // lookup again for it.
+                string configUrl = data["path"].ToString();
                 //大概理解，先加载接口访问一次，然后在把它取出进行第二次加载
-                WWW www = new WWW(GlobeData.SceneConfigUrl);
+                WWW www = new WWW(configUrl);
                 yield return www;
                 if (String.IsNullOrEmpty(www.error))
                 {
@@ -311,14 +311,13 @@ public class LoadUI : BaseUI
                 cfg.id = data[i]["id"].ToString();
                 cfg.FigureType = data[i]["FigureType"].ToString();
                 cfg.ItemProfiles = data[i]["ItemProfiles"].ToString();
-                // SetFigureData is a comma-separated list of floats. float.Parse uses the current
-                // culture and throws on an empty entry, which would stop this coroutine without
-                // retrying or counting.
+                // SetFigureData is a comma-separated list of floats. float.Parse throws on an empty
+                // entry, which would stop this coroutine without retrying or counting.
                 string[] dataArr = data[i]["SetFigureData"].ToString().Split(',');
                 cfg.FigureData = new float[dataArr.Length];
                 for (int s = 0; s < dataArr.Length; s++)
                 {
-                    cfg.FigureData[s] = float.Parse(dataArr[s]);
+                    cfg.FigureData[s] = float.Parse(dataArr[s], System.Globalization.CultureInfo.InvariantCulture);
                 }
                 cfg.icon = data[i]["icon"].ToString();
                 TSingleton<ConfigManager>.Instance.FigureData.Add(cfg);
@@ -365,9 +364,11 @@ public class LoadUI : BaseUI
                 JsonData data = JsonMapper.ToObject(www.text.Trim());
                 if (data["code"].ToString() != "200")
                 {
-                    // A non-200 code does not increment the counter, so loading never reaches 100%
-                    // in that case.
+                    // A non-200 code counts the step as done with the base figure, as a parse
+                    // failure does, so loading still reaches 100%.
                     Debug.Log("后台数据异常！不能正常初始化用户身材数据！");
+                    alreadyOverDataCount++;
+                    LoadAllDataIsOver("GetUserFigureData() 后台数据异常！");
                 }
                 else
                 {
@@ -425,7 +426,7 @@ public class LoadUI : BaseUI
         {
             // A single value with no comma gives a one-element array. An empty string throws in
             // float.Parse.
-            fs[i] = float.Parse(valueStrs[i]);
+            fs[i] = float.Parse(valueStrs[i], System.Globalization.CultureInfo.InvariantCulture);
         }
         return fs;
     }
@@ -571,10 +572,9 @@ public class LoadUI : BaseUI
         else
         {
             Debug.Log(www.error);
-            // A failure reading body.json restarts the remote loader (no argument), not the local
-            // phone101.json loader that started this chain, so the retry reads cloth data from
-            // GlobeData.GetClothManagerDataUrl instead.
-            StartCoroutine(GetAllClothCompressData());
+            // A failure reading body.json restarts the local phone101.json loader that started
+            // this chain.
+            StartCoroutine(GetAllClothCompressData(true));
         }
     }
 
@@ -612,9 +612,9 @@ public class LoadUI : BaseUI
         else
         {
             Debug.Log(www.error);
-            // The same applies here: a failure on bodybasicVertex.json restarts the whole cloth
-            // chain through the remote overload.
-            StartCoroutine(GetAllClothCompressData());
+            // The same applies here: a failure on bodybasicVertex.json restarts the whole local
+            // cloth chain.
+            StartCoroutine(GetAllClothCompressData(true));
         }
     }
     /// <summary>
