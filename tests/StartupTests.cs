@@ -70,7 +70,7 @@ dump Intelligence
     }
 
     [Fact]
-    public void StartupWithoutUserKeepsBaseFigure()
+    public void StartupWithoutUserOrPartOfAFigureKeepsTheBaseForWhatIsMissing()
     {
         string[] s = Sections(PlayerRun.Run("--scene LoadScene", "wait 1\ndump Role\nclick RolePropertyBtn\ndump Accurate\n"));
         Assert.Contains("phone: UnityGetUserByPhone()", s[1]);
@@ -79,6 +79,13 @@ dump Intelligence
         Assert.Contains("跳转MainScene", s[1]);
         Assert.Contains("Role rot=(-0, 180, -0)\n", s[2]);
         foreach (string cm in new[] { "170cm", "90cm", "70cm", "95cm" }) Assert.Contains($"right UILabel.text=\"{cm}\"", s[4]);
+        // a stored figure with only height and hip: those two read, the others at their base
+        string file = System.IO.Path.GetTempFileName();
+        System.IO.File.WriteAllText(file, "{\"u002\":{\"height\":160,\"hip\":100}}");
+        Environment.SetEnvironmentVariable("STUB_FIGURES_FILE", file);
+        try { s = Sections(PlayerRun.Run("--scene LoadScene --user u002", "wait 1\nclick RolePropertyBtn\ndump Accurate\n")); }
+        finally { Environment.SetEnvironmentVariable("STUB_FIGURES_FILE", null); System.IO.File.Delete(file); }
+        foreach (string cm in new[] { "160cm", "90cm", "70cm", "100cm" }) Assert.Contains($"right UILabel.text=\"{cm}\"", s[3]);
     }
 
     [Fact]

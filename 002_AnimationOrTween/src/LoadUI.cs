@@ -376,19 +376,19 @@ public class LoadUI : BaseUI
                     {
                         // Each field is optional. A parse failure skips the remaining fields, and
                         // the step still counts as done.
-                        if (data["data"]["height"] != null)
+                        if (ConfigManager.JsonDataContainsKey(data["data"], "height") && data["data"]["height"] != null)
                         {
                             GlobeData.UserShenGao = float.Parse(data["data"]["height"].ToString());
                         }
-                        if (data["data"]["chest"] != null)
+                        if (ConfigManager.JsonDataContainsKey(data["data"], "chest") && data["data"]["chest"] != null)
                         {
                             GlobeData.UserXiongWei = float.Parse(data["data"]["chest"].ToString());
                         }
-                        if (data["data"]["waist"] != null)
+                        if (ConfigManager.JsonDataContainsKey(data["data"], "waist") && data["data"]["waist"] != null)
                         {
                             GlobeData.UserYaoWei = float.Parse(data["data"]["waist"].ToString());
                         }
-                        if (data["data"]["hip"] != null)
+                        if (ConfigManager.JsonDataContainsKey(data["data"], "hip") && data["data"]["hip"] != null)
                         {
                             GlobeData.UserTunWei = float.Parse(data["data"]["hip"].ToString());
                         }
