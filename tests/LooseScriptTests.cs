@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 using static PlayerRun;
 
@@ -49,11 +50,11 @@ public class LooseScriptTests
         var anim = cc.gameObject.AddComponent<Animation>();
         anim.clips = new[] { "stand", "pant", "bag" }.Select(n => new AnimationClip { name = n }).ToArray();
         Engine.Step(); Input.FeedMouse(1, new Vector2(30, 0)); Engine.Step();
-        Assert.Equal(330f, cc.transform.localEulerAngles.y, 2);
+        Assert.Equal(270f, cc.transform.localEulerAngles.y, 2); // 30 * sensitivityX 15
         Input.FeedTouch(new Vector2(20, 0)); Engine.Step();
-        Assert.Equal(310f, cc.transform.localEulerAngles.y, 2);
+        Assert.Equal(330f, cc.transform.localEulerAngles.y, 2);
         Input.FeedMouse(0, new Vector2(30, 0)); Engine.Step(); // the left button does not turn it
-        Assert.Equal(310f, cc.transform.localEulerAngles.y, 2);
+        Assert.Equal(330f, cc.transform.localEulerAngles.y, 2);
         cc.PlayClothAnim(); // no "cloth" clip: stand instead
         Assert.True(anim.IsPlaying("stand")); Assert.Equal(WrapMode.Loop, anim.wrapMode);
         cc.PlayPantAnim(); Assert.True(anim.IsPlaying("pant")); Assert.Equal(WrapMode.Once, anim.wrapMode);
@@ -77,13 +78,13 @@ public class LooseScriptTests
         C(s.SetPersonHead, 25, 1, 1, s.person_Head);
         C(s.SetPersonArmLength, 80, 1, 1, s.person_Arm);
         C(s.SetPersonBigArmWidth, 30, 1, .9f, s.person_BigArm);
-        C(s.SetPersonForeArmWidth, 20, .8f, .8f, s.person_ForeArm);
+        C(s.SetPersonForeArmWidth, 20, 1, .8f, s.person_ForeArm);
         C(s.SetPersonShoulderWidth, 60, 1.5f, 1, s.person_Shoulder);
         C(s.SetPersonThighWidth, 40, 1, .8f, s.person_Thigh);
         C(s.SetPersonShankWidth, 50, 1, 1.3f, s.person_Shank);
         C(s.SetPersonLegLength, 96, .9984f, 1, s.person_Leg);
-        C(s.SetPersonUpperBodyWidth, 50, 1.4f, 1.4f, s.person_UpperBody);
-        C(s.SetPersonUpperBodyLength, 50, 1.045f, 1.045f, s.person_UpperBody);
+        C(s.SetPersonUpperBodyWidth, 50, 1, 1.4f, s.person_UpperBody);
+        C(s.SetPersonUpperBodyLength, 50, 1.045f, 1.4f, s.person_UpperBody);
     }
 
     [Fact]
@@ -164,9 +165,9 @@ public class LooseScriptTests
         t.UpdatePos();
         Assert.Equal(new[] { verts[0], new Vector3(1, 0.8f, 0), new Vector3(1, 1, 0) }, mesh.vertices);
         Assert.False(cloth.enabled);
-        t.RemovePosTF(t.posTF[2]); // the triangle left counts from the next update
-        Assert.Equal(3, t.posTF.Count);
-        t.UpdatePos(); Assert.Equal(new Vector3(1, -1, 0), mesh.vertices[2]);
+        var removed = t.posTF[2]; t.RemovePosTF(removed); // the triangle left clips at once, the marker is gone
+        Assert.Equal(3, t.posTF.Count); Assert.True(removed == null);
+        Assert.Equal(new Vector3(1, -1, 0), mesh.vertices[2]);
         var markers = t.posTF.ToArray(); t.ClearPosTF();
         Assert.Empty(t.posTF); Assert.True(markers.All(m => m == null));
         Assert.Equal(verts, mesh.vertices);
@@ -204,9 +205,76 @@ public class LooseScriptTests
             var t = Make<test>("Camera", c => c.gameObject.AddComponent<Camera>());
             t.StartCoroutine(t.CaptureByCamera(t.GetComponent<Camera>(), new Rect(0, 0, 64, 32), "ignored.png"));
             Frames(2); Assert.True(t.IsPhoto);
-            var png = File.ReadAllBytes(Path.Combine(dir, "photo.jpg"));
+            var png = File.ReadAllBytes(Path.Combine(dir, "photo.png"));
             Assert.Equal(64, png[19]); Assert.Equal(32, png[23]); // PNG IHDR width and height
         });
+    }
+
+    // A server on loopback whose first answer is an error and every later one the body.
+    static System.Net.HttpListener FailOnce(string body, out int port)
+    {
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0); probe.Start(); port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port; probe.Stop();
+        var l = new System.Net.HttpListener(); l.Prefixes.Add("http://127.0.0.1:" + port + "/"); l.Start();
+        new System.Threading.Thread(() =>
+        {
+            try { for (int n = 0; ; n++) { var c = l.GetContext(); c.Response.StatusCode = n == 0 ? 503 : 200; c.Response.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(body)); c.Response.Close(); } }
+            catch (Exception) { }
+        }) { IsBackground = true }.Start();
+        return l;
+    }
+
+    [Fact]
+    public void LoadUINewCountsEachStepOnceAndAsksAgainAfterAFailedQuery()
+    {
+        Engine.Reset();
+        foreach (Type t in typeof(LoadUI).Assembly.GetTypes().Where(t => t.BaseType is { IsGenericType: true } b && b.GetGenericTypeDefinition() == typeof(TSingleton<>)))
+            t.BaseType.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        string sceneUrl = GlobeData.SceneConfigUrl, faceUrl = GlobeData.LineSeverFace;
+        var room = FailOnce("{\"data\":{\"value\":\"phone101.json\"}}", out int roomPort);
+        try
+        {
+            InTmp("WWW_HOSTS", dir =>
+            {
+                // this version's servers answer the scene config and the room config query directly
+                GlobeData.SceneConfigUrl = GlobeData.ServerUrl + "SceneConfig.json"; GlobeData.LineSeverFace = "http://room.example/";
+                SceneManager.LoadSceneNow("LoadScene"); UnityEngine.Object.DestroyImmediate(GameObject.Find("LoadScene"));
+                UnityEngine.Object.DontDestroyOnLoad(GlobeData.DontDestroyObject = GameObject.Find("DontDestoryObject"));
+                var ui = Make<LoadUINew>("LoadUINew", c => { c.transform.SetParent(GameObject.Find("UI Root/Camera").transform, false); c.LoadLabel = c.gameObject.AddComponent<UILabel>(); c.LoadingSlider = c.gameObject.AddComponent<UISlider>(); });
+                Frames(60); // the room config query fails once
+                Assert.Equal("100%", ui.LoadLabel.text);
+                Assert.Single(Phone.Calls, "UnityCallPhoneInitOver()");
+                Assert.Equal(5, TSingleton<ConfigManager>.Instance.Face.GetAll().Count); // the main scene opened after the last step
+            }, dir =>
+            {
+                File.Copy(Path.Combine(Root(), "stubs", "Server", "data", "SceneConfig.json"), Path.Combine(dir, "SceneConfig.json"));
+                File.Copy(Path.Combine(Application.dataPath, "assets", "Config", "phone101.json"), Path.Combine(dir, "phone101.json"));
+                return "server.example:8271=127.0.0.1:" + StubServer.StubHost.Start(dir) + ",room.example=127.0.0.1:" + roomPort;
+            });
+        }
+        finally { room.Close(); GlobeData.SceneConfigUrl = sceneUrl; GlobeData.LineSeverFace = faceUrl; }
+    }
+
+    [Fact]
+    public void DressPanelOpensThePhoneFittingUI()
+    {
+        Engine.Reset();
+        typeof(TSingleton<UIManager>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        var cam = Go("Camera", Go("UI Root").AddComponent<UIRoot>().transform); cam.AddComponent<Camera>();
+        Make<ExternalInteraction>("ExternalInteraction");
+        var panel = Make<DressPanel>("DressPanel", c => { c.transform.SetParent(cam.transform, false); c.DressBtn = Go("DressBtn", c.transform); c.RefranceBtn = Go("RefranceBtn", c.transform); });
+        Engine.Step(); panel.DressBtn.SendMessage("OnClick"); Engine.Step();
+        Assert.Equal(new[] { "UnityOpenPhoneFittingUI()" }, Phone.Calls);
+        Assert.True(panel == null);
+    }
+
+    [Fact]
+    public void MainGameReadsDecimalPointsWhateverTheCulture()
+    {
+        Engine.Reset();
+        var mg = Go("MainGame").AddComponent<MainGame>(); var keep = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        try { Assert.Equal(new[] { -0.26f, 1.43f, 2f }, (float[])typeof(MainGame).GetMethod("StringToFloats", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(mg, new object[] { "-0.26,1.43,2" })); }
+        finally { System.Globalization.CultureInfo.CurrentCulture = keep; }
     }
 
     [Fact]

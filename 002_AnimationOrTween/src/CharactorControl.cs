@@ -52,9 +52,8 @@ public class CharactorControl : MonoBehaviour
 		if (Input.GetMouseButton(1)||(Input.touchCount==1&&Input.GetTouch(0).phase==TouchPhase.Moved)) {
 
 			if (axes == RotationAxes.MouseXAndY) {
-				// Horizontal input is scaled by sensitivityY, not sensitivityX; rotationX is never
-				// clamped.
-				rotationX += Input.GetAxis("Mouse X") * sensitivityY;
+				// Horizontal input is scaled by sensitivityX; rotationX is never clamped.
+				rotationX += Input.GetAxis("Mouse X") * sensitivityX;
 				Quaternion xQuaternion = Quaternion.AngleAxis (rotationX, Vector3.up*-0.01f);
 				transform.localRotation =  xQuaternion;
 			} 

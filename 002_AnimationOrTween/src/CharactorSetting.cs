@@ -77,8 +77,8 @@ public class CharactorSetting : MonoBehaviour
 	//小臂宽
 	public void SetPersonForeArmWidth(float values)
 	{
-		person_ForeArm[0].transform.localScale = new Vector3(values*0.04f, values*0.04f, values * 0.04f);
-		person_ForeArm[1].transform.localScale = new Vector3(values*0.04f, values*0.04f, values * 0.04f);
+		person_ForeArm[0].transform.localScale = new Vector3(1.0f, values*0.04f, values * 0.04f);
+		person_ForeArm[1].transform.localScale = new Vector3(1.0f, values*0.04f, values * 0.04f);
 	}
 
 	//肩宽
@@ -90,9 +90,9 @@ public class CharactorSetting : MonoBehaviour
 	//躯干
 	public void SetPersonUpperBodyWidth(float values)
 	{
-		// Both upper-body setters write the same transform, so the one called last wins; width 50
-		// gives 1.4, length 50 gives 1.045.
-		person_UpperBody.transform.localScale = new Vector3(values * 0.014f * 2, values * 0.014f * 2, values * 0.014f * 2);
+		// Both upper-body setters write the same transform: width sets y and z, length sets x, so
+		// each keeps the other's axes; width 50 gives 1.4, length 50 gives 1.045.
+		person_UpperBody.transform.localScale = new Vector3(person_UpperBody.transform.localScale.x, values * 0.014f * 2, values * 0.014f * 2);
 	}
 	//大腿宽
 	public void SetPersonThighWidth(float values)
@@ -124,7 +124,7 @@ public class CharactorSetting : MonoBehaviour
 	//躯干长
 	public void SetPersonUpperBodyLength(float values)
 	{
-		person_UpperBody.transform.localScale = new Vector3(values*0.0209f, values*0.0209f, values * 0.0209f);
+		person_UpperBody.transform.localScale = new Vector3(values*0.0209f, person_UpperBody.transform.localScale.y, person_UpperBody.transform.localScale.z);
 	}
 	
 

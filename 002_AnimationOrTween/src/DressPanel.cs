@@ -18,6 +18,7 @@ public class DressPanel : MonoBehaviour
     // Use this for initialization
     void Start()
     {
+        TSingleton<EventManager>.Instance.OnClick(DressBtn, DressBtnOnClick);
         TSingleton<EventManager>.Instance.OnClick(RefranceBtn, RefraceBtnOnClick);
         // Reload button starts hidden and hides itself again after reloading the config.
         RefranceBtn.SetActive(false);

@@ -22,10 +22,10 @@ public class LoadUINew : BaseUI
     public override void OnInit()
     {
         alreadyOverDataCount = 0;
-        // 7 steps in total: scene, hair, face, skin and figure add 1 each, and the cloth/body
+        // 8 steps in total: scene, hair, face, skin and figure add 1 each, and the cloth/body
         // chain adds 3 at its end. A new loader must raise this number or the scene opens early or
         // never.
-        dataCount = 7;
+        dataCount = 8;
         LoadLabel.text = 0 + "%";
         LoadingSlider.value = 0;
     }
@@ -44,8 +44,8 @@ public class LoadUINew : BaseUI
         Debug.Log(GlobeData.PlatformStr);
     }
     /// <summary>
-    /// Called after every step finishes. The argument is only a label and is not used. With 4 of 7
-    /// done, v = (int)(4/7*100) = 57, shown as "57%" and a slider value of 0.57.
+    /// Called after every step finishes. The argument is only a label and is not used. With 4 of 8
+    /// done, v = (int)(4/8*100) = 50, shown as "50%" and a slider value of 0.5.
     /// </summary>
     public void LoadAllDataIsOver(string monthdName)
     {
@@ -237,8 +237,7 @@ public class LoadUINew : BaseUI
     }
     /// <summary>
     /// Asks the server for the path of the compressed mesh file, then fetches that file from
-    /// LineSever. A failed request is only logged and not retried, so the loading bar stops short
-    /// of 100%.
+    /// LineSever. A failed request is logged and asked again.
     /// </summary>
     public IEnumerator GetAllClothCompressData()
     {
@@ -262,6 +261,7 @@ public class LoadUINew : BaseUI
         else
         {
             Debug.Log(www.error);
+            StartCoroutine(GetAllClothCompressData());
         }
     }
     /// <summary>
@@ -377,8 +377,8 @@ public class LoadUINew : BaseUI
         }
     }
     /// <summary>
-    /// Parses a comma-separated list. An empty or badly formed entry makes float.Parse throw, and
-    /// float.Parse follows the current culture's decimal separator.
+    /// Parses a comma-separated list with '.' as the decimal mark whatever the culture. An empty or
+    /// badly formed entry makes float.Parse throw.
     /// </summary>
     private float[] StringToFloats(string value)
     {
@@ -386,7 +386,7 @@ public class LoadUINew : BaseUI
         float[] a = new float[arry.Length];
         for (int i = 0; i < arry.Length; i++)
         {
-            a[i] = float.Parse(arry[i]);
+            a[i] = float.Parse(arry[i], System.Globalization.CultureInfo.InvariantCulture);
         }
         return a;
     }
@@ -435,7 +435,7 @@ public class LoadUINew : BaseUI
                 cfg.FigureData = new float[dataArr.Length];
                 for(int j=0;j<dataArr.Length;j++)
                 {
-                    cfg.FigureData[j] = float.Parse(dataArr[j]);
+                    cfg.FigureData[j] = float.Parse(dataArr[j], System.Globalization.CultureInfo.InvariantCulture);
                 }
                 cfg.icon= jd[i]["icon"].ToString(); 
                 // Adds to FigureData without clearing it first, so running this loader again would

@@ -149,13 +149,13 @@ public class MainGame : BaseUI
 
     private float[] StringToFloats(string value)
     {
-        // Expects a comma separated list such as "1.5,2,3", which gives {1.5, 2, 3}. float.Parse
-        // uses the current culture, and an empty or malformed part throws.
+        // Expects a comma separated list such as "1.5,2,3", which gives {1.5, 2, 3}, with '.' as
+        // the decimal mark whatever the culture; an empty or malformed part throws.
         string[] str = value.Split(',');
         float[] a = new float[str.Length];
         for (int i = 0; i < str.Length; i++)
         {
-            a[i] = float.Parse(str[i]);
+            a[i] = float.Parse(str[i], System.Globalization.CultureInfo.InvariantCulture);
         }
         return a;  
     }

@@ -68,12 +68,13 @@ public class TTT : MonoBehaviour {
                 if (tf == posTF[i])
                 {
                     posTF.Remove(tf);
+                    DestroyImmediate(tf.gameObject);
                     break;
                 }
             }
         }
         
-        MeshChange(gameObject.GetComponent<SkinnedMeshRenderer>(), gameObject.GetComponent<Cloth>());
+        if (posTF.Count > 0) UpdatePos(); else ClearPosTF();
     }
     public void ClearPosTF()
     {

@@ -16,9 +16,13 @@ public class loadAss : MonoBehaviour {
 		// Version 1 means a cached copy of this address is reused instead of downloaded again.
 		WWW www = WWW.LoadFromCacheOrDownload ("http://assetserver.example/ios-.assetbundle", 1);
 		yield return www;
+		if (!string.IsNullOrEmpty (www.error))
+			yield break;
 		Animation zc = body.GetComponent<Animation> ();
 
 		aa = Instantiate (www.assetBundle.mainAsset) as GameObject;
+		www.assetBundle.Unload (false);
+		www.Dispose ();
 		aa.GetComponent<Animation> ().AddClip (dc, "dc");
 		// Waits one frame before parenting and enabling the cloth.
 		yield return aa;

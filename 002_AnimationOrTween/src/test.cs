@@ -26,8 +26,9 @@ public class test : MonoBehaviour
   [ImageEffectOpaque]
   void OnRenderImage(RenderTexture source, RenderTexture destination)
   {
-    // This only marks that a frame was rendered; it never copies source into destination.
+    // Marks that a frame was rendered and passes the frame on unchanged.
     IsPhoto = true;
+    Graphics.Blit(source, destination);
 
 
 
@@ -37,11 +38,11 @@ public class test : MonoBehaviour
   {
     bool photo = true;
     // The mFileName argument is always replaced, so every capture writes to the same file.
-    mFileName = Application.persistentDataPath + "/photo.jpg";
+    mFileName = Application.persistentDataPath + "/photo.png";
     // Yielding a bool waits exactly one frame whatever its value.
     yield return IsPhoto == photo;
 
-    RenderTexture mRender = new RenderTexture((int)mRect.width, (int)mRect.height, 0);
+    RenderTexture mRender = new RenderTexture((int)(mRect.x + mRect.width), (int)(mRect.y + mRect.height), 0);
     mCamera.targetTexture = mRender;
     mCamera.Render();
 
@@ -55,8 +56,8 @@ public class test : MonoBehaviour
     RenderTexture.active = null;
 
     GameObject.Destroy(mRender);
-    // The data is PNG even though the file name ends in .jpg.
     byte[] bytes = mTexture.EncodeToPNG();
+    GameObject.Destroy(mTexture);
     System.IO.File.WriteAllBytes(mFileName, bytes);
   }
 }

@@ -136,6 +136,12 @@ namespace UnityEngine
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; name = ""; }
     }
 
+    // Nothing is drawn, so a copy between textures changes nothing.
+    public static class Graphics
+    {
+        public static void Blit(Texture source, RenderTexture dest) { }
+    }
+
     public class Camera : Behaviour
     {
         public RenderTexture targetTexture;
