@@ -53,6 +53,13 @@ get hair6Tile GameObject.activeSelf
 send Communicate changeLocalBg 2
 dump Background
 send Communicate shotScreen x
+send Communicate getDressByJson {""assetbundle_url"":""http://server.example:8271/web/w-xiezig-heel9-131072-229376.json"",""pic_url"":""http://server.example:8271/web/heels01-black.png""}
+send Communicate getDressByJson {""assetbundle_url"":""http://server.example:8271/web/w-xiezig-heel9-131072-229376.json"",""pic_url"":""http://server.example:8271/web/heels01-black.png""}
+send Communicate getMutilDressShow [""top01-red""]
+send Communicate getMutilDressShow [""heels01-black""]
+send Communicate reDress
+frames 2
+dump Model
 send Communicate PlayP
 dump Model/Role
 send Communicate PlayG
@@ -109,7 +116,8 @@ dump
         // garments: masks per bundle code; the dress takes the top off; the same shoe again takes it
         // (and its mask) off; the skirt waits for the body, then takes the dress off
         var masks = Regex.Matches(o, @"asstr(\d{36})").Select(m => m.Groups[1].Value.TrimEnd('0')).ToArray();
-        Assert.Equal(new[] { "11111001", "", "11100001111", "1110000111100000011", "11100001111", "", "00000000111", "" }, masks); // last: setPersonParam undresses, skirt mask off
+        Assert.Equal(new[] { "11111001", "", "11100001111", "1110000111100000011", "11100001111", "", "00000000111", "" , // setPersonParam undresses, skirt mask off
+            "11111001", "1111100100000000011", "0000000000000000011", "", "11111001", "1111100100000000011" }, masks); // top, shoes; reDress: both off, both on
         Assert.DoesNotContain("实例化模型", Part(o, "frames 3", 1)); // waits while bodyChanging
         string model = Part(o, "dump Model");
         Assert.Contains("  qunzi Animation.playing=", model);
@@ -117,6 +125,19 @@ dump
         Assert.Contains("      L_Thigh scale=(0.953, 1, 1)", model.Substring(model.IndexOf("qunzi")));
         Assert.DoesNotContain("lianyiqun", model);
         Assert.DoesNotContain("xiezig", model);
+
+        // a garment bundle that fails to download is refused, twice, and later garments still dress;
+        // reDress puts every worn garment (shoes too) back on
+        string bad = "send Communicate getDressByJson {\"assetbundle_url\":\"http://server.example:8271/web/w-xiezig-heel9-131072-229376.json\",\"pic_url\":\"http://server.example:8271/web/heels01-black.png\"}";
+        Assert.Contains("模型下载失败", Part(o, bad, 1));
+        Assert.DoesNotContain("exception", Part(o, bad, 1));
+        Assert.Contains("实例化模型结束", Part(o, "send Communicate getMutilDressShow [\"top01-red\"]", 1));
+        string re = Part(o, "send Communicate reDress");
+        Assert.DoesNotContain("等上一个衣服穿完再穿", re);
+        Assert.Equal(2, Regex.Matches(re, "实例化模型结束").Count);
+        string worn = Part(o, "dump Model", 1);
+        Assert.Contains("    mesh SkinnedMeshRenderer.textures=[top01-red]", worn);
+        Assert.Contains("    mesh SkinnedMeshRenderer.textures=[heels01-black]", worn);
 
         // face (base face on a 404), hair 6 with its tile, glasses on, background 2, screenshot, clips, exit
         Assert.Contains("textures=[face1]", Part(o, "dump Model/Role/head"));
@@ -167,6 +188,28 @@ dump
         Assert.Equal(new Vector3(0.2f, 0, 0), mesh.vertices[0]); // nearest is 0: no offset, unchanged
         Assert.True(Vector3.Distance(new Vector3(0.8f, -0.2f, 0), mesh.vertices[1]) < 1e-5f);
         Assert.Equal("0", ui.getNearstPoint(new Vector3(5000, 0, 0))); // nothing within 1000
+
+        // a calculation reply that is no map of offsets: none kept, and the next request may start
+        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+        probe.Start(); int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port; probe.Stop();
+        using var calc = new System.Net.HttpListener();
+        calc.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        calc.Start();
+        System.Threading.Tasks.Task.Run(() => { var c = calc.GetContext(); c.Response.OutputStream.Write("{\"RESULT\":\"ERROR\"}"u8); c.Response.Close(); });
+        string keep = Environment.GetEnvironmentVariable("WWW_HOSTS");
+        try
+        {
+            Environment.SetEnvironmentVariable("WWW_HOSTS", "calc.example:8271=127.0.0.1:" + port);
+            ui.cmc = new GameObject("c").AddComponent<Communicate>();
+            ui.body0 = new GameObject("b").AddComponent<SkinnedMeshRenderer>();
+            ui.body0.sharedMesh = new Mesh { vertices = new[] { Vector3.zero } };
+            ui.StartCoroutine(ui.BakeMes());
+            PlayerRun.Frames(2);
+        }
+        finally { Environment.SetEnvironmentVariable("WWW_HOSTS", keep); }
+        Assert.Empty(UISwich.vtx2);
+        Assert.False(ui.cmc.bodyChanging);
+        Assert.False((bool)typeof(UISwich).GetField("recvingVtx", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ui));
         UISwich.vtx2.Clear();
     }
 }

@@ -716,6 +716,7 @@ public class UISwich : MonoBehaviour
         Mesh msTemp = new Mesh();
         body0.BakeMesh(msTemp);
         Vector3[] msvtxs = msTemp.vertices;
+        Destroy(msTemp);
        
         JsonData pos = new JsonData();
         pos["pos"] = new JsonData();
@@ -755,7 +756,9 @@ public class UISwich : MonoBehaviour
         {
             
             // The reply is one JSON object. Each key is a vertex index string, and each value
-            // holds x, y and z. A duplicate key would make Hashtable.Add throw.
+            // holds x, y and z. Any other reply is logged and leaves vtx2 empty, as on error.
+            try
+            {
             JsonData aJson = JsonMapper.ToObject(wwUp.text);
             
             IDictionary tdictionary = aJson;
@@ -765,8 +768,15 @@ public class UISwich : MonoBehaviour
                 Vector3 v = new Vector3(float.Parse(j["x"].ToString()), float.Parse(j["y"].ToString()), float.Parse(j["z"].ToString()));
                 vtx2.Add(akey, v);
             }
+            }
+            catch (Exception e)
+            {
+                vtx2.Clear();
+                Debug.LogError(e.Message);
+            }
             
         }
+        wwUp.Dispose();
         recvingVtx = false;
         cmc.bodyChanging = false;
         LOG.LogToClient("UISwich", "BAKEMESH Compete" + vtx2.Count);

@@ -77,7 +77,7 @@ public class UUDress : MonoBehaviour {
 			
 			if(nm == 4 || nm == 5){// 如果穿鞋
 				// Picking the shoe already worn takes it off instead.
-				if(ThisShoes == filePath.Split('-')[2]){	// 要穿的鞋和原来的相同，则脱去
+				if(ThisShoes == filePath.Split('-')[2] && u[nm] != null){	// 要穿的鞋和原来的相同，则脱去
 					UnDressObj(nm);
 					fillBodyHole(nm);
 					ThisShoes = "++";
@@ -102,6 +102,8 @@ public class UUDress : MonoBehaviour {
 			if (www.error != null) {				// 模型下载失败
 				Debug.LogError(www.error);
 				Debug.Log("模型下载失败！！");
+				Dressing = false;
+				yield break;
 			}
 			
 			// A path with body-hide codes first resets the body transparency.
@@ -135,6 +137,8 @@ public class UUDress : MonoBehaviour {
 			clothSkinRenderer = clothSkin;
 			if(clothSkin == null){ // 衣服出错，没蒙皮信息
 				Debug.Log ("衣服错误，没有蒙皮信息");
+				Destroy(thiscloth);
+				www.assetBundle.Unload(false);
 				Dressing = false;
 				yield break;
 			}
@@ -297,9 +301,12 @@ public class UUDress : MonoBehaviour {
 	}
 	
 	public void reDress(){
+		// DressOns is started for each garment, as DressOn would drop all but the first; ThisShoes is
+		// cleared so worn shoes are put back on, not taken off.
+		ThisShoes = "++";
 		for(int i = 0; i < MarkDressPath.Length ;i++){
 			if(!string.IsNullOrEmpty(MarkDressPath[i])){
-				DressOn(MarkDressPath[i],MarkDressTexture[i]);
+				StartCoroutine (DressOns (MarkDressPath[i],MarkDressTexture[i]));
 			}
 		}
 	}
