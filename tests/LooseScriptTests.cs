@@ -210,27 +210,13 @@ public class LooseScriptTests
         });
     }
 
-    // A server on loopback whose first answer is an error and every later one the body.
-    static System.Net.HttpListener FailOnce(string body, out int port)
-    {
-        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0); probe.Start(); port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port; probe.Stop();
-        var l = new System.Net.HttpListener(); l.Prefixes.Add("http://127.0.0.1:" + port + "/"); l.Start();
-        new System.Threading.Thread(() =>
-        {
-            try { for (int n = 0; ; n++) { var c = l.GetContext(); c.Response.StatusCode = n == 0 ? 503 : 200; c.Response.OutputStream.Write(System.Text.Encoding.UTF8.GetBytes(body)); c.Response.Close(); } }
-            catch (Exception) { }
-        }) { IsBackground = true }.Start();
-        return l;
-    }
-
     [Fact]
     public void LoadUINewCountsEachStepOnceAndAsksAgainAfterAFailedQuery()
     {
-        Engine.Reset();
-        foreach (Type t in typeof(LoadUI).Assembly.GetTypes().Where(t => t.BaseType is { IsGenericType: true } b && b.GetGenericTypeDefinition() == typeof(TSingleton<>)))
-            t.BaseType.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        ResetAll();
         string sceneUrl = GlobeData.SceneConfigUrl, faceUrl = GlobeData.LineSeverFace;
-        var room = FailOnce("{\"data\":{\"value\":\"phone101.json\"}}", out int roomPort);
+        // the room config query: an error first, then the file's name
+        var room = Serve((path, n) => (n == 0 ? 503 : 200, "{\"data\":{\"value\":\"phone101.json\"}}"), out int roomPort);
         try
         {
             InTmp("WWW_HOSTS", dir =>

@@ -130,19 +130,8 @@ dump ""UI Root""
     [Fact]
     public void PriceTagsFollowTheWornTopAndBottomAndPhotoStepsInProcess()
     {
-        string root = Root(), dir = Tmp();
-        var env = new[] { "UNITY_DATA_PATH", "UNITY_PERSISTENT_PATH", "WWW_HOSTS" };
-        var keep = env.Select(Environment.GetEnvironmentVariable).ToArray();
-        Engine.Reset();
-        foreach (Type t in typeof(LoadUI).Assembly.GetTypes().Where(t => t.BaseType is { IsGenericType: true } b && b.GetGenericTypeDefinition() == typeof(TSingleton<>)))
-            t.BaseType.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        try
+        InApp("u001", dir =>
         {
-            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(root, "002_AnimationOrTween", "Data"));
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_PATH", dir);
-            int p = StubServer.StubHost.Start(Path.Combine(root, "stubs", "Server", "data"));
-            Environment.SetEnvironmentVariable("WWW_HOSTS", $"server.example:8271=127.0.0.1:{p},assetserver.example=127.0.0.1:{p}");
-            Phone.User = "u001";
             SceneManager.LoadSceneNow("LoadScene");
             Frames(300);
             Dress(Top);
@@ -198,14 +187,7 @@ dump ""UI Root""
             Assert.Equal(new[] { "UnityCallPhoneShare(" + Path.Combine(dir, "photo.png") + ")" }, Phone.Calls.Skip(calls));
             Assert.False(share.activeSelf);
             Assert.NotNull(GlobeData.OccTex);
-        }
-        finally
-        {
-            StubServer.StubHost.Stop();
-            Engine.Reset();
-            for (int i = 0; i < env.Length; i++) Environment.SetEnvironmentVariable(env[i], keep[i]);
-            Directory.Delete(dir, true);
-        }
+        });
     }
 
     [Fact]

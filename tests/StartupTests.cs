@@ -1,11 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Text;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -142,70 +138,40 @@ dump Intelligence
     [Fact]
     public void StartupWaitsForTheHolderAndGetsPastAFailedSceneConfigAndAFigureCode500()
     {
-        string root = Root(), dir = Tmp(), sceneUrl = GlobeData.SceneConfigUrl, serverUrl = GlobeData.ServerUrl;
-        var env = new[] { "UNITY_DATA_PATH", "UNITY_PERSISTENT_PATH", "WWW_HOSTS" };
-        var keep = env.Select(Environment.GetEnvironmentVariable).ToArray();
-        var probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port, configFetches = 0;
-        probe.Stop();
-        var http = new HttpListener();
-        http.Prefixes.Add($"http://127.0.0.1:{port}/");
-        http.Start();
-        new Thread(() =>
+        string config = File.ReadAllText(Path.Combine(Root(), "stubs", "Server", "data", "SceneConfig.json")), sceneUrl = GlobeData.SceneConfigUrl, serverUrl = GlobeData.ServerUrl;
+        int configFetches = 0, port = 0;
+        var http = Serve((path, n) => path switch
         {
-            for (HttpListenerContext c; (c = Next(http)) != null; c.Response.Close())
-            {
-                string path = c.Request.Url.AbsolutePath, body = "{\"code\":\"500\"}";
-                if (path == "/scene/config") body = $"{{\"code\":\"200\",\"path\":\"http://127.0.0.1:{port}/SceneConfig.json\"}}";
-                else if (path == "/SceneConfig.json" && ++configFetches == 1) c.Response.StatusCode = 503;
-                else if (path == "/SceneConfig.json") body = File.ReadAllText(Path.Combine(root, "stubs", "Server", "data", "SceneConfig.json"));
-                else if (path != "/u/getFigureData/v1.0/u001") c.Response.StatusCode = 404;
-                byte[] b = Encoding.UTF8.GetBytes(body);
-                c.Response.OutputStream.Write(b, 0, b.Length);
-            }
-        }) { IsBackground = true }.Start();
-        Engine.Reset();
-        foreach (Type t in typeof(LoadUI).Assembly.GetTypes().Where(t => t.BaseType is { IsGenericType: true } b && b.GetGenericTypeDefinition() == typeof(TSingleton<>)))
-            t.BaseType.GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            "/scene/config" => (200, $"{{\"code\":\"200\",\"path\":\"http://127.0.0.1:{port}/SceneConfig.json\"}}"),
+            "/SceneConfig.json" => ++configFetches == 1 ? (503, "") : (200, config),
+            "/u/getFigureData/v1.0/u001" => (200, "{\"code\":\"500\"}"),
+            _ => (404, ""),
+        }, out port);
         try
         {
-            Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(root, "002_AnimationOrTween", "Data"));
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_PATH", dir);
-            int p = StubServer.StubHost.Start(Path.Combine(root, "stubs", "Server", "data"));
-            Environment.SetEnvironmentVariable("WWW_HOSTS", $"server.example:8271=127.0.0.1:{p},assetserver.example=127.0.0.1:{p}");
-            GlobeData.SceneConfigUrl = $"http://127.0.0.1:{port}/scene/config";
-            GlobeData.ServerUrl = $"http://127.0.0.1:{port}/";
-            GlobeData.UserShenGao = GlobeData.BaseRoleShenGao;
-            Phone.User = "u001";
-            SceneManager.LoadSceneNow("LoadScene");
-            GameObject holder = GameObject.Find("DontDestoryObject");
-            holder.name = "NotYet";
-            Frames(5);
-            // no holder yet: LoadScene waits, frame after frame, and loading has not begun
-            Assert.Null(GlobeData.DontDestroyObject);
-            Assert.Empty(Phone.Calls);
-            holder.name = "DontDestoryObject";
-            Frames(120);
-            Assert.Same(holder, GlobeData.DontDestroyObject);
-            // the scene config came on the second fetch, through the lookup again; the figure step counted with the base figure
-            Assert.Equal(2, configFetches);
-            Assert.Equal(new[] { "bg01", "bg02", "scene_01" }, TSingleton<ConfigManager>.Instance.Scene.GetAll().Select(c => c.productId).Where(id => id != null));
-            Assert.Equal(GlobeData.BaseRoleShenGao, GlobeData.UserShenGao);
-            Assert.Equal(new[] { "UnityGetUserByPhone()", "UnityCallPhoneInitOver()" }, Phone.Calls);
-            Assert.NotNull(GameObject.Find("MainUI(Clone)"));
+            InApp("u001", dir =>
+            {
+                GlobeData.SceneConfigUrl = $"http://127.0.0.1:{port}/scene/config";
+                GlobeData.ServerUrl = $"http://127.0.0.1:{port}/";
+                GlobeData.UserShenGao = GlobeData.BaseRoleShenGao;
+                SceneManager.LoadSceneNow("LoadScene");
+                GameObject holder = GameObject.Find("DontDestoryObject");
+                holder.name = "NotYet";
+                Frames(5);
+                // no holder yet: LoadScene waits, frame after frame, and loading has not begun
+                Assert.Null(GlobeData.DontDestroyObject);
+                Assert.Empty(Phone.Calls);
+                holder.name = "DontDestoryObject";
+                Frames(120);
+                Assert.Same(holder, GlobeData.DontDestroyObject);
+                // the scene config came on the second fetch, through the lookup again; the figure step counted with the base figure
+                Assert.Equal(2, configFetches);
+                Assert.Equal(new[] { "bg01", "bg02", "scene_01" }, TSingleton<ConfigManager>.Instance.Scene.GetAll().Select(c => c.productId).Where(id => id != null));
+                Assert.Equal(GlobeData.BaseRoleShenGao, GlobeData.UserShenGao);
+                Assert.Equal(new[] { "UnityGetUserByPhone()", "UnityCallPhoneInitOver()" }, Phone.Calls);
+                Assert.NotNull(GameObject.Find("MainUI(Clone)"));
+            });
         }
-        finally
-        {
-            http.Close();
-            StubServer.StubHost.Stop();
-            Engine.Reset();
-            GlobeData.SceneConfigUrl = sceneUrl;
-            GlobeData.ServerUrl = serverUrl;
-            for (int i = 0; i < env.Length; i++) Environment.SetEnvironmentVariable(env[i], keep[i]);
-            Directory.Delete(dir, true);
-        }
+        finally { http.Close(); GlobeData.SceneConfigUrl = sceneUrl; GlobeData.ServerUrl = serverUrl; }
     }
-
-    static HttpListenerContext Next(HttpListener l) { try { return l.GetContext(); } catch (Exception) { return null; } }
 }

@@ -190,12 +190,7 @@ dump
         Assert.Equal("0", ui.getNearstPoint(new Vector3(5000, 0, 0))); // nothing within 1000
 
         // a calculation reply that is no map of offsets: none kept, and the next request may start
-        var probe = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-        probe.Start(); int port = ((System.Net.IPEndPoint)probe.LocalEndpoint).Port; probe.Stop();
-        using var calc = new System.Net.HttpListener();
-        calc.Prefixes.Add("http://127.0.0.1:" + port + "/");
-        calc.Start();
-        System.Threading.Tasks.Task.Run(() => { var c = calc.GetContext(); c.Response.OutputStream.Write("{\"RESULT\":\"ERROR\"}"u8); c.Response.Close(); });
+        using var calc = PlayerRun.Serve((path, n) => (200, "{\"RESULT\":\"ERROR\"}"), out int port);
         string keep = Environment.GetEnvironmentVariable("WWW_HOSTS");
         try
         {
