@@ -243,8 +243,7 @@ public class LooseScriptTests
     [Fact]
     public void DressPanelOpensThePhoneFittingUI()
     {
-        Engine.Reset();
-        typeof(TSingleton<UIManager>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        ResetAll();
         var cam = Go("Camera", Go("UI Root").AddComponent<UIRoot>().transform); cam.AddComponent<Camera>();
         Make<ExternalInteraction>("ExternalInteraction");
         var panel = Make<DressPanel>("DressPanel", c => { c.transform.SetParent(cam.transform, false); c.DressBtn = Go("DressBtn", c.transform); c.RefranceBtn = Go("RefranceBtn", c.transform); });
