@@ -48,7 +48,7 @@ static class PlayerRun
         ResetAll();
         try
         {
-            System.Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(root, "002_AnimationOrTween", "Data"));
+            System.Environment.SetEnvironmentVariable("UNITY_DATA_PATH", Path.Combine(root, "Fitting", "Data"));
             System.Environment.SetEnvironmentVariable("UNITY_PERSISTENT_PATH", dir);
             int p = StubServer.StubHost.Start(Path.Combine(root, "stubs", "Server", "data"));
             System.Environment.SetEnvironmentVariable("WWW_HOSTS", $"server.example:8271=127.0.0.1:{p},assetserver.example=127.0.0.1:{p}");

@@ -41,7 +41,7 @@ namespace UnityEngine
                 foreach (var start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
                     for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
                     {
-                        var p = Path.Combine(d.FullName, "002_AnimationOrTween", "Data");
+                        var p = Path.Combine(d.FullName, "Fitting", "Data");
                         if (Directory.Exists(p)) return p;
                     }
                 return Path.Combine(Directory.GetCurrentDirectory(), "Data");
