@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-// Job 10: the web page's fitting room (--scene WebFitting), driven by the page's SendMessage calls.
+// The web page's fitting room (--scene WebFitting), driven by the page's SendMessage calls.
 public class WebFittingTests
 {
     const string Script = @"frames 3
