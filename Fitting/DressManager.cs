@@ -116,7 +116,7 @@ public class DressManager : MonoBehaviour
         HairPos = Role.Instance.RoleHairPos;
         role = TouchHandle.Instance.transform;
         Transform clothTransform = role.GetChild(1);
-        this.Equip = new Transform[] { clothTransform.transform.GetChild(0), clothTransform.transform.GetChild(1), clothTransform.transform.GetChild(2), clothTransform.transform.GetChild(3), clothTransform.transform.GetChild(4), clothTransform.transform.GetChild(5) };
+        this.Equip = new Transform[] { clothTransform.GetChild(0), clothTransform.GetChild(1), clothTransform.GetChild(2), clothTransform.GetChild(3), clothTransform.GetChild(4), clothTransform.GetChild(5) };
         clothMaterial = Resources.Load("Material/ClothMaterial") as Material;
     }
 
@@ -235,7 +235,7 @@ public class DressManager : MonoBehaviour
 
             first = true;
         }
-        obj.transform.rotation = role.transform.rotation;
+        obj.transform.rotation = role.rotation;
         obj.transform.localScale = Role.Instance.transform.localScale;
         // Full-body garments always go to Equip[3], the same slot GetCorrespondingPosition uses
         // for tops.
@@ -799,7 +799,7 @@ public class DressManager : MonoBehaviour
 
         skm.sharedMaterial = new Material(clothMaterial);
         skm.sharedMaterial.mainTexture = tex;
-        go.transform.rotation = role.transform.rotation;
+        go.transform.rotation = role.rotation;
         skm.material.shader = Shader.Find("Unlit/UVShader");
 
         // Categories missing from the map return -1, and Equip[-1] then throws. Anything already
