@@ -130,7 +130,7 @@ public class DressManager : MonoBehaviour
         ClothTypeEnum getType = ClothTypeEnum.MAX;
         for (int i = (int)ClothTypeEnum.上衣; i < (int)ClothTypeEnum.MAX; i++)
         {
-            if (index == (int)i)
+            if (index == i)
             {
                 getType = (ClothTypeEnum)i;
             }
@@ -912,8 +912,7 @@ public class DressManager : MonoBehaviour
 
     private string GetShoesHighOrLow()
     {
-        string suffix = "_gao";
-        return suffix;
+        return "_gao";
     }
 
     /// <summary>
@@ -1067,8 +1066,7 @@ public class DressManager : MonoBehaviour
         public int CompareTo(ClothAssetData other)
         {
             // Items are ordered by cfg.level, lowest first.
-            int result = cfg.level.CompareTo(other.cfg.level);
-            return result;
+            return cfg.level.CompareTo(other.cfg.level);
         }
         #endregion
     }
