@@ -93,7 +93,7 @@ public class DressManager : MonoBehaviour
     public Texture[] OnLoadEquipTex;
     public GameObject[] OnLoadEquipMesh;
     public ClothCfg NowTransFormCloth;
-    private bool IsTimeOut;
+    private bool downloadReturned;
     private int step;
     private string saveTried;
     private Vector3[] arrNoSetFore;
@@ -142,13 +142,13 @@ public class DressManager : MonoBehaviour
     public IEnumerator NewDress(ClothCfg cfg)
     {
         WWW www = WWW.LoadFromCacheOrDownload(GlobeData.LineSever + cfg.model, 1);
-        IsTimeOut = false;
+        downloadReturned = false;
         // IsTimeout fires after LOAD_TIME_OUT seconds. It acts only if the download has not
-        // returned (IsTimeOut still false) and dressing is still pending (IsDress false).
+        // returned (downloadReturned still false) and dressing is still pending (IsDress false).
         Invoke("IsTimeout", LOAD_TIME_OUT);
         yield return www;
         // This is set as soon as the request returns, so a later timeout callback does nothing.
-        IsTimeOut = true;
+        downloadReturned = true;
         if (string.IsNullOrEmpty(www.error))
         {
             GameObject[] arr = www.assetBundle.LoadAllAssets<GameObject>();
@@ -179,7 +179,7 @@ public class DressManager : MonoBehaviour
 
     private void IsTimeout()
     {
-        if (!IsTimeOut && !this.IsDress)
+        if (!downloadReturned && !this.IsDress)
         {
             // StopCoroutine by name only stops routines that were started by name, as
             // LoadEquipAssets_20161208 does with "NewDress".
@@ -211,14 +211,14 @@ public class DressManager : MonoBehaviour
         }
         // ClothControl is added only to the first skinned renderer. The flag is set at the end of
         // every pass through the loop.
-        bool first = false;
+        bool pastFirst = false;
         foreach (var skm in skms)
         {
             string[] sArr = skm.gameObject.name.Split('_');
             // Renderer names are cut to their first two '_' parts, for example "top_01_lod"
             // becomes "top_01". A name with no '_' throws here.
             skm.gameObject.name = sArr[0] + "_" + sArr[1];
-            if (!first)
+            if (!pastFirst)
             {
                 skm.gameObject.AddComponent<ClothControl>();
             }
@@ -233,7 +233,7 @@ public class DressManager : MonoBehaviour
             skm.sharedMaterial.mainTexture = overrideTexture;
             skm.material.shader = Shader.Find("Unlit/UVShader");
 
-            first = true;
+            pastFirst = true;
         }
         obj.transform.rotation = role.rotation;
         obj.transform.localScale = Role.Instance.transform.localScale;
