@@ -48,12 +48,12 @@ public sealed class ClothManager : MonoBehaviour
     {
         if (bodyCloth == null)
         {
-            ClothControl[] list1 = FindObjectsOfType<ClothControl>();
-            for (int i = 0; i < list1.Length; i++)
+            ClothControl[] clothControls = FindObjectsOfType<ClothControl>();
+            for (int i = 0; i < clothControls.Length; i++)
             {
-                if (list1[i].isBody)
+                if (clothControls[i].isBody)
                 {
-                    bodyCloth = list1[i];
+                    bodyCloth = clothControls[i];
                     break;
                 }
             }
@@ -86,10 +86,10 @@ public sealed class ClothManager : MonoBehaviour
     {
         DateTime star = DateTime.Now;
         List<ClothControl> clothControlList = new List<ClothControl>();
-        ClothControl[] list1 = FindObjectsOfType<ClothControl>();
-        for (int i = 0; i < list1.Length; i++)
+        ClothControl[] clothControls = FindObjectsOfType<ClothControl>();
+        for (int i = 0; i < clothControls.Length; i++)
         {
-            clothControlList.Add(list1[i]);
+            clothControlList.Add(clothControls[i]);
         }
         // Ascending level order puts each layer's outer garments after it in the list, so the
         // inner loop only finds strictly higher levels.
@@ -120,12 +120,12 @@ public sealed class ClothManager : MonoBehaviour
     {
         if (bodyCloth == null)
         {
-            ClothControl[] list1 = FindObjectsOfType<ClothControl>();
-            for (int i = 0; i < list1.Length; i++)
+            ClothControl[] clothControls = FindObjectsOfType<ClothControl>();
+            for (int i = 0; i < clothControls.Length; i++)
             {
-                if (list1[i].isBody)
+                if (clothControls[i].isBody)
                 {
-                    bodyCloth = list1[i];
+                    bodyCloth = clothControls[i];
                     break;
                 }
             }
@@ -139,12 +139,12 @@ public sealed class ClothManager : MonoBehaviour
     {
         if (bodyCloth == null)
         {
-            ClothControl[] list1 = FindObjectsOfType<ClothControl>();
-            for (int i = 0; i < list1.Length; i++)
+            ClothControl[] clothControls = FindObjectsOfType<ClothControl>();
+            for (int i = 0; i < clothControls.Length; i++)
             {
-                if (list1[i].isBody)
+                if (clothControls[i].isBody)
                 {
-                    bodyCloth = list1[i];
+                    bodyCloth = clothControls[i];
                     break;
                 }
             }
@@ -156,19 +156,19 @@ public sealed class ClothManager : MonoBehaviour
 
     public void ClothUpdateAll()
     {
-        ClothControl[] list1 = FindObjectsOfType<ClothControl>();
-        for (int i = 0; i < list1.Length; i++)
+        ClothControl[] clothControls = FindObjectsOfType<ClothControl>();
+        for (int i = 0; i < clothControls.Length; i++)
         {
-            list1[i].UpdateVertices();
+            clothControls[i].UpdateVertices();
         }
     }
 
     public void ClothDressOld()
     {
-        ClothControl[] list1 = FindObjectsOfType<ClothControl>();
-        for (int i = 0; i < list1.Length; i++)
+        ClothControl[] clothControls = FindObjectsOfType<ClothControl>();
+        for (int i = 0; i < clothControls.Length; i++)
         {
-            list1[i].MeshChangeOld();
+            clothControls[i].MeshChangeOld();
         }
     }
 
