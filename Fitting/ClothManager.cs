@@ -106,8 +106,7 @@ public sealed class ClothManager : MonoBehaviour
                 // and level 1 by 2 only.
                 if (clothControlList[i].Level < clothControlList[j + 1].Level)
                 {
-                    ClothControl clothControl = clothControlList[j + 1];
-                    clothControlList[i].MeshChange(clothControl);
+                    clothControlList[i].MeshChange(clothControlList[j + 1]);
                 }
             }
 
