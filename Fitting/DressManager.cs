@@ -93,7 +93,7 @@ public class DressManager : MonoBehaviour
     public Texture[] OnLoadEquipTex;
     public GameObject[] OnLoadEquipMesh;
     public ClothCfg NowTransFormCloth;
-    private bool IsTimeOut;
+    private bool downloadReturned;
     private int step;
     private string saveTried;
     private Vector3[] arrNoSetFore;
@@ -116,7 +116,7 @@ public class DressManager : MonoBehaviour
         HairPos = Role.Instance.RoleHairPos;
         role = TouchHandle.Instance.transform;
         Transform clothTransform = role.GetChild(1);
-        this.Equip = new Transform[] { clothTransform.transform.GetChild(0), clothTransform.transform.GetChild(1), clothTransform.transform.GetChild(2), clothTransform.transform.GetChild(3), clothTransform.transform.GetChild(4), clothTransform.transform.GetChild(5) };
+        this.Equip = new Transform[] { clothTransform.GetChild(0), clothTransform.GetChild(1), clothTransform.GetChild(2), clothTransform.GetChild(3), clothTransform.GetChild(4), clothTransform.GetChild(5) };
         clothMaterial = Resources.Load("Material/ClothMaterial") as Material;
     }
 
@@ -130,7 +130,7 @@ public class DressManager : MonoBehaviour
         ClothTypeEnum getType = ClothTypeEnum.MAX;
         for (int i = (int)ClothTypeEnum.上衣; i < (int)ClothTypeEnum.MAX; i++)
         {
-            if (index == (int)i)
+            if (index == i)
             {
                 getType = (ClothTypeEnum)i;
             }
@@ -142,13 +142,13 @@ public class DressManager : MonoBehaviour
     public IEnumerator NewDress(ClothCfg cfg)
     {
         WWW www = WWW.LoadFromCacheOrDownload(GlobeData.LineSever + cfg.model, 1);
-        IsTimeOut = false;
+        downloadReturned = false;
         // IsTimeout fires after LOAD_TIME_OUT seconds. It acts only if the download has not
-        // returned (IsTimeOut still false) and dressing is still pending (IsDress false).
+        // returned (downloadReturned still false) and dressing is still pending (IsDress false).
         Invoke("IsTimeout", LOAD_TIME_OUT);
         yield return www;
         // This is set as soon as the request returns, so a later timeout callback does nothing.
-        IsTimeOut = true;
+        downloadReturned = true;
         if (string.IsNullOrEmpty(www.error))
         {
             GameObject[] arr = www.assetBundle.LoadAllAssets<GameObject>();
@@ -179,7 +179,7 @@ public class DressManager : MonoBehaviour
 
     private void IsTimeout()
     {
-        if (!IsTimeOut && !this.IsDress)
+        if (!downloadReturned && !this.IsDress)
         {
             // StopCoroutine by name only stops routines that were started by name, as
             // LoadEquipAssets_20161208 does with "NewDress".
@@ -211,14 +211,14 @@ public class DressManager : MonoBehaviour
         }
         // ClothControl is added only to the first skinned renderer. The flag is set at the end of
         // every pass through the loop.
-        bool first = false;
+        bool pastFirst = false;
         foreach (var skm in skms)
         {
             string[] sArr = skm.gameObject.name.Split('_');
             // Renderer names are cut to their first two '_' parts, for example "top_01_lod"
             // becomes "top_01". A name with no '_' throws here.
             skm.gameObject.name = sArr[0] + "_" + sArr[1];
-            if (!first)
+            if (!pastFirst)
             {
                 skm.gameObject.AddComponent<ClothControl>();
             }
@@ -233,9 +233,9 @@ public class DressManager : MonoBehaviour
             skm.sharedMaterial.mainTexture = overrideTexture;
             skm.material.shader = Shader.Find("Unlit/UVShader");
 
-            first = true;
+            pastFirst = true;
         }
-        obj.transform.rotation = role.transform.rotation;
+        obj.transform.rotation = role.rotation;
         obj.transform.localScale = Role.Instance.transform.localScale;
         // Full-body garments always go to Equip[3], the same slot GetCorrespondingPosition uses
         // for tops.
@@ -799,7 +799,7 @@ public class DressManager : MonoBehaviour
 
         skm.sharedMaterial = new Material(clothMaterial);
         skm.sharedMaterial.mainTexture = tex;
-        go.transform.rotation = role.transform.rotation;
+        go.transform.rotation = role.rotation;
         skm.material.shader = Shader.Find("Unlit/UVShader");
 
         // Categories missing from the map return -1, and Equip[-1] then throws. Anything already
@@ -912,8 +912,7 @@ public class DressManager : MonoBehaviour
 
     private string GetShoesHighOrLow()
     {
-        string suffix = "_gao";
-        return suffix;
+        return "_gao";
     }
 
     /// <summary>
@@ -1067,8 +1066,7 @@ public class DressManager : MonoBehaviour
         public int CompareTo(ClothAssetData other)
         {
             // Items are ordered by cfg.level, lowest first.
-            int result = cfg.level.CompareTo(other.cfg.level);
-            return result;
+            return cfg.level.CompareTo(other.cfg.level);
         }
         #endregion
     }
