@@ -110,7 +110,7 @@ public class UISwich : MonoBehaviour
     /// It is cleared at the start of every request, so it stays empty until a reply arrives.
     /// </summary>
     public static Hashtable vtx2 = new Hashtable();
-    Vector2 v;
+    Vector2 panelRowPos;
 
     /// <summary>
     /// Stops a second request from starting while one is still in flight.
@@ -139,7 +139,7 @@ public class UISwich : MonoBehaviour
         // apart, so panel n is shown when the row is shifted by n screen widths.
         if (Screen.width < 1000)
         {
-            v = new Vector2(0, Screen.height * 0.3f);
+            panelRowPos = new Vector2(0, Screen.height * 0.3f);
             panel1.sizeDelta = new Vector2(1, Screen.height * 0.45f);
             panel2.sizeDelta = new Vector2(1, Screen.height * 0.45f);
             panel3.sizeDelta = new Vector2(1, Screen.height * 0.45f);
@@ -149,7 +149,7 @@ public class UISwich : MonoBehaviour
         }
         else
         {
-            v = new Vector2(0, Screen.height * 0.3f);
+            panelRowPos = new Vector2(0, Screen.height * 0.3f);
             panel1.sizeDelta = new Vector2(1, Screen.height * 0.45f);
             panel2.sizeDelta = new Vector2(1, Screen.height * 0.45f);
             panel3.sizeDelta = new Vector2(1, Screen.height * 0.45f);
@@ -198,10 +198,10 @@ public class UISwich : MonoBehaviour
             {
                 // Each frame the row eases a fraction of the remaining distance (deltaTime*5)
                 // toward the target. It never lands exactly, hence the 5-unit stop test below.
-                v = Vector2.Lerp(v, new Vector2(currentPanel * Screen.width, Screen.height*0.3f), Time.deltaTime * 5);
-                panel1.anchoredPosition = v;
-                panel2.anchoredPosition = new Vector2(v.x + Screen.width, v.y);
-                panel3.anchoredPosition = new Vector2(v.x + Screen.width * 2, v.y);
+                panelRowPos = Vector2.Lerp(panelRowPos, new Vector2(currentPanel * Screen.width, Screen.height*0.3f), Time.deltaTime * 5);
+                panel1.anchoredPosition = panelRowPos;
+                panel2.anchoredPosition = new Vector2(panelRowPos.x + Screen.width, panelRowPos.y);
+                panel3.anchoredPosition = new Vector2(panelRowPos.x + Screen.width * 2, panelRowPos.y);
                 panel1.sizeDelta = new Vector2(1, Screen.height * 0.45f);
                 panel2.sizeDelta = new Vector2(1, Screen.height * 0.45f);
                 panel3.sizeDelta = new Vector2(1, Screen.height * 0.45f);
@@ -212,10 +212,10 @@ public class UISwich : MonoBehaviour
             }
             else
             {
-                v = Vector2.Lerp(v, new Vector2(currentPanel * Screen.width, Screen.height*0.3f), Time.deltaTime * 5);
-                panel1.anchoredPosition = v;
-                panel2.anchoredPosition = new Vector2(v.x + Screen.width, v.y);
-                panel3.anchoredPosition = new Vector2(v.x + Screen.width * 2, v.y);
+                panelRowPos = Vector2.Lerp(panelRowPos, new Vector2(currentPanel * Screen.width, Screen.height*0.3f), Time.deltaTime * 5);
+                panel1.anchoredPosition = panelRowPos;
+                panel2.anchoredPosition = new Vector2(panelRowPos.x + Screen.width, panelRowPos.y);
+                panel3.anchoredPosition = new Vector2(panelRowPos.x + Screen.width * 2, panelRowPos.y);
                 panel1.sizeDelta = new Vector2(1, Screen.height * 0.45f);
                 panel2.sizeDelta = new Vector2(1, Screen.height * 0.45f);
                 panel3.sizeDelta = new Vector2(1, Screen.height * 0.45f);
@@ -715,26 +715,26 @@ public class UISwich : MonoBehaviour
         cmc.bodyChanging = true;
         Mesh msTemp = new Mesh();
         body0.BakeMesh(msTemp);
-        Vector3[] msvtxs = msTemp.vertices;
+        Vector3[] bakedVertices = msTemp.vertices;
         Destroy(msTemp);
        
         JsonData pos = new JsonData();
         pos["pos"] = new JsonData();
-        for (int i = 0; i < msvtxs.Length; i++)
+        for (int i = 0; i < bakedVertices.Length; i++)
         {
             JsonData temp = new JsonData();
-            temp["x"] = msvtxs[i].x;
-            temp["y"] = msvtxs[i].y;
-            temp["z"] = msvtxs[i].z;
+            temp["x"] = bakedVertices[i].x;
+            temp["y"] = bakedVertices[i].y;
+            temp["z"] = bakedVertices[i].z;
             pos["pos"].Add(temp);
         }
-        byte[] psdt = Encoding.UTF8.GetBytes(pos.ToJson());
+        byte[] postData = Encoding.UTF8.GetBytes(pos.ToJson());
         Dictionary<string, string> headers = new Dictionary<string, string>();
         headers.Add("Content-type", "application/json");
         string url = "http://calc.example:8271/ufashion/ws/algorithm/calculate";
         
         
-        WWW wwUp = new WWW(url, psdt, headers);
+        WWW wwUp = new WWW(url, postData, headers);
        
         yield return wwUp;
 
@@ -811,18 +811,18 @@ public class UISwich : MonoBehaviour
     /// </summary>
     public string getNearstPoint(Vector3 nowVtx)
     {
-        float tempLength = 1000;
-        int tempV = 0;
+        float nearestDistance = 1000;
+        int nearestIndex = 0;
         for (int i = 0; i < ms0Vtx.Length; i++)
         {
             float len = Vector3.Distance(nowVtx, ms0Vtx[i]);
-            if(len < tempLength)
+            if(len < nearestDistance)
             {
-                tempLength = len;
-                tempV = i;
+                nearestDistance = len;
+                nearestIndex = i;
             }
         }
-        return tempV.ToString();
+        return nearestIndex.ToString();
     }
 
     public void UICancel()
@@ -849,9 +849,9 @@ public class UISwich : MonoBehaviour
     /// <summary>
     /// Only the target is set here. Update then slides the panels until lastPanel catches up.
     /// </summary>
-    public void SetMenuPos(int nms)
+    public void SetMenuPos(int panel)
     {
-        currentPanel = nms;
+        currentPanel = panel;
     }
 
 }
