@@ -2,51 +2,51 @@ using UnityEngine;
 
 public class CameraZoom : MonoBehaviour
 {
-	private bool zooomIn = false;
-	private bool zooomOut = true;
-	private bool posOk = false;
-	private bool zoomingOut = false;
+	private bool zoomIn = false;
+	private bool zoomOut = true;
+	private bool gliding = false;
+	private bool touchReleased = false;
 	public GameObject role;
 
 	/// <summary>
 	/// Far and near camera stops share x and y and differ only in depth, 6.5 against 2.85.
 	/// </summary>
-	Vector3 fapoint = new Vector3 (-0.05f, 1.88f, 6.5f);
-	Vector3 nepoint = new Vector3 (-0.05f, 1.88f, 2.85f);
+	Vector3 farPoint = new Vector3 (-0.05f, 1.88f, 6.5f);
+	Vector3 nearPoint = new Vector3 (-0.05f, 1.88f, 2.85f);
 
 	void Start()
 	{
-		zooomIn=false;
-		zooomOut=true;
-		posOk = false;
+		zoomIn=false;
+		zoomOut=true;
+		gliding = false;
 	}
 
 	void FixedUpdate()
 	{
-		if(zooomIn)
+		if(zoomIn)
 		{
-			if(posOk)
+			if(gliding)
 			{
-				if(Vector3.Distance(transform.position,nepoint) > 0.1f)
+				if(Vector3.Distance(transform.position,nearPoint) > 0.1f)
 				{
 					// Lerp by deltaTime*2 eases in and only stops once within 0.1 units, when
-					// posOk clears.
-					transform.position= Vector3.Lerp(transform.position,nepoint,Time.deltaTime*2.0f);
+					// gliding clears.
+					transform.position= Vector3.Lerp(transform.position,nearPoint,Time.deltaTime*2.0f);
 				}
 				else
 				{
-					posOk = false;
-					zoomingOut = false;
+					gliding = false;
+					touchReleased = false;
 				}
 				if(Input.touchCount==0)
-					zoomingOut = true;
+					touchReleased = true;
 			}
 
 			// A new touch during the glide cancels it so the finger can pan instead.
-			if(zoomingOut&&Input.touchCount>0)
+			if(touchReleased&&Input.touchCount>0)
 			{
-				posOk=false;
-				zoomingOut = false;
+				gliding=false;
+				touchReleased = false;
 			}
 
 
@@ -74,15 +74,15 @@ public class CameraZoom : MonoBehaviour
 			}
 		}
 	
-		if(zooomOut&&posOk)
+		if(zoomOut&&gliding)
 		{
-			if(Vector3.Distance(transform.position,fapoint) > 0.1f)
+			if(Vector3.Distance(transform.position,farPoint) > 0.1f)
 			{
-				transform.position= Vector3.Lerp(transform.position,fapoint,Time.deltaTime*2.0f);
+				transform.position= Vector3.Lerp(transform.position,farPoint,Time.deltaTime*2.0f);
 			}
 			else
 			{
-				posOk = false;
+				gliding = false;
 			}
 
 			// Zooming out also eases the avatar back to the origin.
@@ -100,9 +100,9 @@ public class CameraZoom : MonoBehaviour
 			// on.
 			if (e.type == EventType.MouseDown && e.clickCount == 2)  
 			{  
-				zooomIn=!zooomIn;
-				zooomOut=!zooomOut;
-				posOk=true;
+				zoomIn=!zoomIn;
+				zoomOut=!zoomOut;
+				gliding=true;
 			}  
 		}  
 	}
