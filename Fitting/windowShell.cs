@@ -12,9 +12,9 @@ public class windowShell : MonoBehaviour {
     public Texture2D imgs;
     bool shellOpen;
     bool shellclose;
-    float kgb;
+    float aspect;
     public List<Texture2D> shellImag = new List<Texture2D>();
-    float temp;
+    float frameTime;
     public int shellTemp;
 	// Use this for initialization
 	void Start () {
@@ -22,7 +22,7 @@ public class windowShell : MonoBehaviour {
         imgs = shellImag[0];
         shellOpen = false;
         // Aspect ratio passed to DrawTexture, e.g. 1920/1080 = 1.78.
-        kgb = Screen.width * 1.0f / Screen.height;
+        aspect = Screen.width * 1.0f / Screen.height;
         
 	}
 	
@@ -37,14 +37,14 @@ public class windowShell : MonoBehaviour {
             {
 
                 // Advances one frame per 0.08 s of accumulated FixedUpdate time, about 12.5 frames
-                // per second; leftover time past 0.08 is dropped when temp resets.
-                if (temp < 0.08f)
+                // per second; leftover time past 0.08 is dropped when frameTime resets.
+                if (frameTime < 0.08f)
                 {
-                    temp += Time.deltaTime;
+                    frameTime += Time.deltaTime;
                 }
                 else
                 {
-                    temp = 0.0f;
+                    frameTime = 0.0f;
                     shellTemp++;
                     imgs = shellImag[shellTemp];
                 }
@@ -62,13 +62,13 @@ public class windowShell : MonoBehaviour {
             if (shellTemp < shellImag.Count -1)
             {
 
-                if (temp < 0.08f)
+                if (frameTime < 0.08f)
                 {
-                    temp += Time.deltaTime;
+                    frameTime += Time.deltaTime;
                 }
                 else
                 {
-                    temp = 0.0f;
+                    frameTime = 0.0f;
                     shellTemp++;
                     imgs = shellImag[shellTemp];
                 }
@@ -86,7 +86,7 @@ public class windowShell : MonoBehaviour {
     void OnGUI()
     {
 
-        GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), imgs, ScaleMode.ScaleToFit, true, kgb);
+        GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), imgs, ScaleMode.ScaleToFit, true, aspect);
 
     }
 
@@ -95,11 +95,11 @@ public class windowShell : MonoBehaviour {
     /// true restarts the opening from frame 0; false plays the closing from the current frame, then
     /// resets to the first frame.
     /// </summary>
-    public void CloseShell(bool pa)
+    public void CloseShell(bool open)
     {
-        shellOpen = pa;
-        shellclose = !pa;
+        shellOpen = open;
+        shellclose = !open;
 
-        if (pa) shellTemp = 0;
+        if (open) shellTemp = 0;
     }
 }
