@@ -77,12 +77,12 @@ public class Communicate : MonoBehaviour
         role.GetComponent<Animation>().Play("G");
     }
     /// <summary>
-    /// isShowUI is cleared whatever stutat is, so showing the panel here does not mark the UI as
+    /// isShowUI is cleared whatever show is, so showing the panel here does not mark the UI as
     /// shown.
     /// </summary>
-    public void setUIShow(bool stutat)
+    public void setUIShow(bool show)
     {
-        UISetBodySize.SetActive(stutat);
+        UISetBodySize.SetActive(show);
         isShowUI = false;
     }
 
@@ -97,7 +97,7 @@ public class Communicate : MonoBehaviour
         // Parsing and re-serialising the string means malformed JSON throws here, before any
         // request is sent.
         JsonData pmjson = JsonMapper.ToObject(pm);
-        byte[] psdt = new System.Text.UTF8Encoding().GetBytes(pmjson.ToJson());
+        byte[] postData = new System.Text.UTF8Encoding().GetBytes(pmjson.ToJson());
 
         Dictionary<string, string> headers = new Dictionary<string, string>();
             headers.Add("Content-type", "application/json");
@@ -113,7 +113,7 @@ public class Communicate : MonoBehaviour
         {
             url = "http://server.example:8271/ufashion/ws/subUser/update/" + MEASURED_ID;
         }
-        WWW wwUp = new WWW(url, psdt, headers);
+        WWW wwUp = new WWW(url, postData, headers);
         yield return wwUp;
         LOG.LogToClient("Communicate", "url:" + url);
         LOG.LogToClient("Communicate", "ajd.ToJson ():" + pmjson.ToJson());
@@ -167,7 +167,7 @@ public class Communicate : MonoBehaviour
         float Thigh = _uiSwich.flt_Thigh.value * 28f + 51f;
         float LowerLeg = _uiSwich.flt_LowerLeg.value * 29f + 28f;
 
-        string ajd = "{\"USER_HEIGHT\":\"" + height.ToString() + "\",\"BUST\":\"" + breast.ToString() + "\",\"WAIST\":\"" + waist.ToString()
+        string bodyJson = "{\"USER_HEIGHT\":\"" + height.ToString() + "\",\"BUST\":\"" + breast.ToString() + "\",\"WAIST\":\"" + waist.ToString()
             + "\",\"HIP\":\"" + hip.ToString() + "\",\"SHOULDER_WIDTH\":\"" + shorder.ToString() + "\",\"BODY_HEIGHT\":\"" + UpperBody.ToString() + "\",\"LEG_LENGTH\":\"" + LegLength.ToString()
             + "\",\"ARM_LENGTH\":\"" + ArmLength.ToString() + "\",\"BIG_ARM\":\"" + UpperArm.ToString() + "\",\"SMALL_ARM\":\"" + FrontArm.ToString()
             + "\",\"BIG_LEG\":\"" + Thigh.ToString() + "\",\"SMALL_LEG\":\"" + LowerLeg.ToString() + "\"}";
@@ -176,18 +176,18 @@ public class Communicate : MonoBehaviour
         // Such an ID must contain '_' or the index [1] throws.
         if (MEASURED_ID.IndexOf("未命名") != -1)
         {
-            ajd = "{\"USER_HEIGHT\":\"" + height.ToString() + "\",\"USER_ID\":\"" + MEASURED_ID.Split('_')[1].ToString() + "\",\"BUST\":\"" + breast.ToString() + "\",\"WAIST\":\"" + waist.ToString()
+            bodyJson = "{\"USER_HEIGHT\":\"" + height.ToString() + "\",\"USER_ID\":\"" + MEASURED_ID.Split('_')[1].ToString() + "\",\"BUST\":\"" + breast.ToString() + "\",\"WAIST\":\"" + waist.ToString()
                 + "\",\"HIP\":\"" + hip.ToString() + "\",\"SHOULDER_WIDTH\":\"" + shorder.ToString() + "\",\"BODY_HEIGHT\":\"" + UpperBody.ToString() + "\",\"LEG_LENGTH\":\"" + LegLength.ToString()
     + "\",\"ARM_LENGTH\":\"" + ArmLength.ToString() + "\",\"BIG_ARM\":\"" + UpperArm.ToString() + "\",\"SMALL_ARM\":\"" + FrontArm.ToString()
     + "\",\"BIG_LEG\":\"" + Thigh.ToString() + "\",\"SMALL_LEG\":\"" + LowerLeg.ToString() + "\"}";
 
         }
-        LOG.LogToClient("UISwich", "JSON;" + ajd);
+        LOG.LogToClient("UISwich", "JSON;" + bodyJson);
         // Character control is turned back on and the panel hidden before the upload starts, so
         // the UI does not wait for the network.
         this.role.GetComponent<CharactorControl>().enabled = true;
         UISetBodySize.SetActive(false);     
-        StartCoroutine(submitbodyparams(ajd));
+        StartCoroutine(submitbodyparams(bodyJson));
     }
 
 	/// <summary>
@@ -199,8 +199,8 @@ public class Communicate : MonoBehaviour
         if (!string.IsNullOrEmpty(json))
         {
             JsonData jd = JsonMapper.ToObject(json);
-            string v = jd["texture_url"].ToString().Replace("\\", string.Empty);
-            StartCoroutine(gameObject.GetComponent<ChangeFace>().Change(v));
+            string textureUrl = jd["texture_url"].ToString().Replace("\\", string.Empty);
+            StartCoroutine(gameObject.GetComponent<ChangeFace>().Change(textureUrl));
 
         }
     }
@@ -587,9 +587,9 @@ public class Communicate : MonoBehaviour
         if (!string.IsNullOrEmpty(json))
         {
             JsonData jd = JsonMapper.ToObject(json);
-            string bundlev = jd["assetbundle_url"].ToString().Replace("\\", string.Empty);
-            string texturel = jd["pic_url"].ToString().Replace("\\", string.Empty);
-            gameObject.GetComponent<UUDress>().DressOn(bundlev,texturel);
+            string bundleUrl = jd["assetbundle_url"].ToString().Replace("\\", string.Empty);
+            string textureUrl = jd["pic_url"].ToString().Replace("\\", string.Empty);
+            gameObject.GetComponent<UUDress>().DressOn(bundleUrl,textureUrl);
         }
     }
 
