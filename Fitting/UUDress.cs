@@ -71,15 +71,15 @@ public class UUDress : MonoBehaviour {
 			currentTexture = texturePath;
 			// Path parts split on '-': [1] garment type, [2] shoe name, [3] and [4] body-hide
 			// codes when present.
-			string[] modelnames = filePath.Split('-');
-			string modelName = modelnames[1];
-			int nm = GetMDType(modelName);
+			string[] pathParts = filePath.Split('-');
+			string modelName = pathParts[1];
+			int slot = GetMDType(modelName);
 			
-			if(nm == 4 || nm == 5){// 如果穿鞋
+			if(slot == 4 || slot == 5){// 如果穿鞋
 				// Picking the shoe already worn takes it off instead.
-				if(ThisShoes == filePath.Split('-')[2] && u[nm] != null){	// 要穿的鞋和原来的相同，则脱去
-					UnDressObj(nm);
-					fillBodyHole(nm);
+				if(ThisShoes == filePath.Split('-')[2] && u[slot] != null){	// 要穿的鞋和原来的相同，则脱去
+					UnDressObj(slot);
+					fillBodyHole(slot);
 					ThisShoes = "++";
 					Dressing = false;
 					yield break;
@@ -107,24 +107,24 @@ public class UUDress : MonoBehaviour {
 			}
 			
 			// A path with body-hide codes first resets the body transparency.
-			if(modelnames.Length > 3){
+			if(pathParts.Length > 3){
 				this.gameObject.GetComponent<Communicate> ().setBodyAlphaOff ();
 			}
 			
 			// Same slot occupied: drop the old garment and show the body part it hid again.
-			if(u[nm] != null){		// 数组里有衣服，则先脱下原衣服
+			if(u[slot] != null){		// 数组里有衣服，则先脱下原衣服
 				
-				Destroy(u[nm]);
-				u[nm] = null;	// 销毁后清空占位为下一次新装衣服占位
-				if(clothCode.ContainsKey(modelnames[1]+"1")){
+				Destroy(u[slot]);
+				u[slot] = null;	// 销毁后清空占位为下一次新装衣服占位
+				if(clothCode.ContainsKey(pathParts[1]+"1")){
 					
-					this.gameObject.GetComponent<Communicate>().setBodyAlpha((string)clothCode[modelnames[1]+"1"],(string)clothCode[modelnames[1]+"2"],false);
+					this.gameObject.GetComponent<Communicate>().setBodyAlpha((string)clothCode[pathParts[1]+"1"],(string)clothCode[pathParts[1]+"2"],false);
 				}
 				
 			}else{		// 数组里没有衣服,根据穿的衣服，删除占位上原有的衣服（上衣、裙子、裤子、连衣裙、背包）
 				
 				// Empty slot: remove garments in other slots that clash with this type.
-				UnDressObj(nm);
+				UnDressObj(slot);
 				
 			}
 			
@@ -148,7 +148,7 @@ public class UUDress : MonoBehaviour {
 			yield return thiscloth;
 			
 			thiscloth.name = modelName;
-			u[nm] = thiscloth;
+			u[slot] = thiscloth;
 			thiscloth.transform.parent = role.transform.parent;
 			thiscloth.transform.localRotation = Quaternion.identity;
 			this.gameObject.GetComponent<UISwich> ().BlendCloth(clothSkin.sharedMesh);
@@ -156,12 +156,12 @@ public class UUDress : MonoBehaviour {
 			// Copies the body's pose onto garment bones with the same name; unmatched bones keep
 			// their own pose.
 			for(int bonenumber = 0;bonenumber < clothSkin.bones.Length;bonenumber++){
-				string TemName = clothSkin.bones [bonenumber].name;
-				if (bonesObj.ContainsKey (TemName)) {
-					GameObject boneTemp = (GameObject)(bonesObj [TemName]);
-					clothSkin.bones [bonenumber].localPosition = boneTemp.transform.localPosition;
-					clothSkin.bones [bonenumber].localRotation = boneTemp.transform.localRotation;
-					clothSkin.bones [bonenumber].localScale = boneTemp.transform.localScale;
+				string boneName = clothSkin.bones [bonenumber].name;
+				if (bonesObj.ContainsKey (boneName)) {
+					GameObject bodyBone = (GameObject)(bonesObj [boneName]);
+					clothSkin.bones [bonenumber].localPosition = bodyBone.transform.localPosition;
+					clothSkin.bones [bonenumber].localRotation = bodyBone.transform.localRotation;
+					clothSkin.bones [bonenumber].localScale = bodyBone.transform.localScale;
 				}
 			}
 			
@@ -180,22 +180,22 @@ public class UUDress : MonoBehaviour {
 			
 			// Codes are stored under type+"1" and type+"2" so a later removal can show the body
 			// part again.
-			if(modelnames.Length > 3 && www.error == null && wtexture.error == null){
+			if(pathParts.Length > 3 && www.error == null && wtexture.error == null){
 				
-				if(clothCode.ContainsKey(modelnames[1]+"1")){
-					clothCode[modelnames[1]+"1"] = modelnames[3];
-					clothCode[modelnames[1]+"2"] = modelnames[4];
+				if(clothCode.ContainsKey(pathParts[1]+"1")){
+					clothCode[pathParts[1]+"1"] = pathParts[3];
+					clothCode[pathParts[1]+"2"] = pathParts[4];
 				}else{
-					clothCode.Add (modelnames[1]+"1",modelnames[3]);
-					clothCode.Add (modelnames[1]+"2",modelnames[4]);
+					clothCode.Add (pathParts[1]+"1",pathParts[3]);
+					clothCode.Add (pathParts[1]+"2",pathParts[4]);
 				}
 				
-				this.gameObject.GetComponent<Communicate>().setBodyAlpha(modelnames[3].ToString(),modelnames[4].ToString(),true);
+				this.gameObject.GetComponent<Communicate>().setBodyAlpha(pathParts[3].ToString(),pathParts[4].ToString(),true);
 			}
 			
 			clothSkin.enabled = true;
-			MarkDressPath[nm] = filePath;
-			MarkDressTexture[nm] = texturePath;
+			MarkDressPath[slot] = filePath;
+			MarkDressTexture[slot] = texturePath;
 			
 			// false keeps the instantiated garment while freeing the bundle.
 			www.assetBundle.Unload(false);
@@ -246,34 +246,34 @@ public class UUDress : MonoBehaviour {
 	/// Clashes: top vs dress; trousers vs skirt and dress; skirt vs dress and trousers; the two
 	/// shoe types vs each other; a dress removes top, trousers and skirt.
 	/// </summary>
-	private void UnDressObj(int nm){
-		if(nm == 1){
+	private void UnDressObj(int slot){
+		if(slot == 1){
 			if(u[6] != null){
 				fillBodyHole(6);			
 			}
-		}else if(nm == 2){
+		}else if(slot == 2){
 			if(u[3] != null){
 				fillBodyHole(3);
 			}
 			if(u[6] != null){
 				fillBodyHole(6);
 			}
-		}else if(nm == 3){
+		}else if(slot == 3){
 			if(u[6] != null){
 				fillBodyHole(6);
 			}
 			if(u[2] != null){
 				fillBodyHole(2);
 			}
-		}else if(nm == 4 ){
+		}else if(slot == 4 ){
 			if(u[5] != null){
 				fillBodyHole(5);
 			}
-		}else if(nm == 5 ){
+		}else if(slot == 5 ){
 			if(u[4] != null){
 				fillBodyHole(4);
 			}
-		}else if(nm == 6){
+		}else if(slot == 6){
 			if(u[1] != null){
 				fillBodyHole(1);
 				
@@ -289,15 +289,15 @@ public class UUDress : MonoBehaviour {
 		}
 	}
 	
-	private void fillBodyHole(int nbs){	// 脱去相应的衣服
-		Destroy(u[nbs]);
-		MarkDressPath[nbs] = string.Empty;
-		MarkDressTexture[nbs] = string.Empty;
+	private void fillBodyHole(int slot){	// 脱去相应的衣服
+		Destroy(u[slot]);
+		MarkDressPath[slot] = string.Empty;
+		MarkDressTexture[slot] = string.Empty;
 		// Destroy takes effect at frame end, so the name is still readable here.
-		if(clothCode.ContainsKey(u[nbs].name+"1")){
-			this.gameObject.GetComponent<Communicate>().setBodyAlpha((string)clothCode[u[nbs].name+"1"],(string)clothCode[u[nbs].name+"2"],false);
+		if(clothCode.ContainsKey(u[slot].name+"1")){
+			this.gameObject.GetComponent<Communicate>().setBodyAlpha((string)clothCode[u[slot].name+"1"],(string)clothCode[u[slot].name+"2"],false);
 		}
-		u[nbs] = null;
+		u[slot] = null;
 	}
 	
 	public void reDress(){
