@@ -176,7 +176,7 @@ public class Communicate : MonoBehaviour
         // Such an ID must contain '_' or the index [1] throws.
         if (MEASURED_ID.IndexOf("未命名") != -1)
         {
-            bodyJson = "{\"USER_HEIGHT\":\"" + height.ToString() + "\",\"USER_ID\":\"" + MEASURED_ID.Split('_')[1].ToString() + "\",\"BUST\":\"" + breast.ToString() + "\",\"WAIST\":\"" + waist.ToString()
+            bodyJson = "{\"USER_HEIGHT\":\"" + height.ToString() + "\",\"USER_ID\":\"" + MEASURED_ID.Split('_')[1] + "\",\"BUST\":\"" + breast.ToString() + "\",\"WAIST\":\"" + waist.ToString()
                 + "\",\"HIP\":\"" + hip.ToString() + "\",\"SHOULDER_WIDTH\":\"" + shorder.ToString() + "\",\"BODY_HEIGHT\":\"" + UpperBody.ToString() + "\",\"LEG_LENGTH\":\"" + LegLength.ToString()
     + "\",\"ARM_LENGTH\":\"" + ArmLength.ToString() + "\",\"BIG_ARM\":\"" + UpperArm.ToString() + "\",\"SMALL_ARM\":\"" + FrontArm.ToString()
     + "\",\"BIG_LEG\":\"" + Thigh.ToString() + "\",\"SMALL_LEG\":\"" + LowerLeg.ToString() + "\"}";
@@ -310,7 +310,7 @@ public class Communicate : MonoBehaviour
             LOG.LogToClient("Communicate", "接口返回了空数据" + www.text);
 			yield break;
 		}
-        LOG.LogToClient("Communicate", "收到了json路径了==="+path+"....." + www.text.ToString());
+        LOG.LogToClient("Communicate", "收到了json路径了==="+path+"....." + www.text);
 		LOG.LogToClient("Communicate", "www.text" + www.text);
 		JsonData data = JsonMapper.ToObject(www.text);
         LOG.LogToClient("Communicate", "Json" + data.ToJson());
