@@ -43,7 +43,7 @@ public class UUDress : MonoBehaviour {
 		
 		// Body bones are keyed by name; Hashtable.Add throws if two bones share a name.
 		for (int i = 0; i < bodySkin.bones.Length; i++) {
-			bonesObj.Add (bodySkin.bones [i].name, bodySkin.bones [i].transform.gameObject);
+			bonesObj.Add (bodySkin.bones [i].name, bodySkin.bones [i].gameObject);
 		}
 		
 		// 离线模型设置缓存文件大小
@@ -190,7 +190,7 @@ public class UUDress : MonoBehaviour {
 					clothCode.Add (pathParts[1]+"2",pathParts[4]);
 				}
 				
-				this.gameObject.GetComponent<Communicate>().setBodyAlpha(pathParts[3].ToString(),pathParts[4].ToString(),true);
+				this.gameObject.GetComponent<Communicate>().setBodyAlpha(pathParts[3],pathParts[4],true);
 			}
 			
 			clothSkin.enabled = true;
