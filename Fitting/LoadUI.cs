@@ -82,7 +82,7 @@ public class LoadUI : BaseUI
         // 0.44.
         int overpercent = (int)((float)alreadyOverDataCount / dataCount * 100);
         LoadLabel.text = overpercent + "%";
-        LoadingSlider.value = overpercent / (float)100;
+        LoadingSlider.value = overpercent / 100f;
         // Every loader calls this after incrementing, so the last one to finish triggers
         // InitModuleData. The loaders run as separate coroutines, so their order of completion is
         // not fixed.
