@@ -256,11 +256,11 @@ public class LoadUI : BaseUI
     IEnumerator GetSceneConfig()
     {
         //先连接URL  访问Url后返回接口真正地址
-        WWW url = new WWW(GlobeData.SceneConfigUrl);
-        yield return url;
-        if (String.IsNullOrEmpty(url.error))
+        WWW lookup = new WWW(GlobeData.SceneConfigUrl);
+        yield return lookup;
+        if (String.IsNullOrEmpty(lookup.error))
         {
-            JsonData data = JsonMapper.ToObject(url.text.Trim());
+            JsonData data = JsonMapper.ToObject(lookup.text.Trim());
             // The first request returns a JSON envelope. A "code" other than "200" means there is
             // no path, so the request is retried.
             if (data["code"].ToString() != "200")
@@ -291,7 +291,7 @@ public class LoadUI : BaseUI
         }
         else
         {
-            Debug.Log(url.error);
+            Debug.Log(lookup.error);
             StartCoroutine(GetSceneConfig());
         }
     }
