@@ -49,7 +49,7 @@ public class LoadUINew : BaseUI
     /// </summary>
     public void LoadAllDataIsOver(string monthdName)
     {
-        int v = (int)(((float)alreadyOverDataCount / (float)dataCount) * 100);
+        int v = (int)(((float)alreadyOverDataCount / dataCount) * 100);
         LoadLabel.text = v + "%";
         LoadingSlider.value = (float)v / 100;
         // The >= check means extra increments do not block the scene switch. If two steps ran past
@@ -113,8 +113,7 @@ public class LoadUINew : BaseUI
         if (string.IsNullOrEmpty(www.error))
         {
             Debug.Log(www.text);
-            List<Config> arrlist = TSingleton<ConfigManager>.Instance.AnalyticData(www.text.Trim());
-            TSingleton<ConfigManager>.Instance.Scene.AddAll(arrlist);
+            TSingleton<ConfigManager>.Instance.Scene.AddAll(TSingleton<ConfigManager>.Instance.AnalyticData(www.text.Trim()));
             alreadyOverDataCount++;
             LoadAllDataIsOver("GetSceneConfig()");
         }
@@ -406,8 +405,7 @@ public class LoadUINew : BaseUI
         {
             Debug.Log("皮肤数据读取完毕！");
             TSingleton<ConfigManager>.Instance.Skin.ClearAll();
-            List<Config> arrlist = TSingleton<ConfigManager>.Instance.AnalyticData(www.text.Trim());
-            TSingleton<ConfigManager>.Instance.Skin.AddAll(arrlist);
+            TSingleton<ConfigManager>.Instance.Skin.AddAll(TSingleton<ConfigManager>.Instance.AnalyticData(www.text.Trim()));
             alreadyOverDataCount++;
             LoadAllDataIsOver("GetSkinConfig()");
         }
