@@ -45,13 +45,13 @@ public class LoadUINew : BaseUI
     }
     /// <summary>
     /// Called after every step finishes. The argument is only a label and is not used. With 4 of 8
-    /// done, v = (int)(4/8*100) = 50, shown as "50%" and a slider value of 0.5.
+    /// done, percent = (int)(4/8*100) = 50, shown as "50%" and a slider value of 0.5.
     /// </summary>
     public void LoadAllDataIsOver(string monthdName)
     {
-        int v = (int)(((float)alreadyOverDataCount / dataCount) * 100);
-        LoadLabel.text = v + "%";
-        LoadingSlider.value = (float)v / 100;
+        int percent = (int)(((float)alreadyOverDataCount / dataCount) * 100);
+        LoadLabel.text = percent + "%";
+        LoadingSlider.value = (float)percent / 100;
         // The >= check means extra increments do not block the scene switch. If two steps ran past
         // the total, InitModuleData could still run more than once.
         if (alreadyOverDataCount >= dataCount)
@@ -246,10 +246,10 @@ public class LoadUINew : BaseUI
         string content = JsonMapper.ToJson(data);
         // Encoding.Default depends on the platform. The body here is plain ASCII, so the bytes
         // come out the same everywhere.
-        byte[] dd = System.Text.Encoding.Default.GetBytes(content);
-        Dictionary<string, string> dic = new Dictionary<string, string>();
-        dic.Add("Content-type", "application/json");
-        WWW www = new WWW(GlobeData.LineSeverFace, dd, dic);
+        byte[] contentBytes = System.Text.Encoding.Default.GetBytes(content);
+        Dictionary<string, string> headers = new Dictionary<string, string>();
+        headers.Add("Content-type", "application/json");
+        WWW www = new WWW(GlobeData.LineSeverFace, contentBytes, headers);
         yield return www;
         if (string.IsNullOrEmpty(www.error))
         {
@@ -381,13 +381,13 @@ public class LoadUINew : BaseUI
     /// </summary>
     private float[] StringToFloats(string value)
     {
-        string[] arry = value.Split(',');
-        float[] a = new float[arry.Length];
-        for (int i = 0; i < arry.Length; i++)
+        string[] parts = value.Split(',');
+        float[] floats = new float[parts.Length];
+        for (int i = 0; i < parts.Length; i++)
         {
-            a[i] = float.Parse(arry[i], System.Globalization.CultureInfo.InvariantCulture);
+            floats[i] = float.Parse(parts[i], System.Globalization.CultureInfo.InvariantCulture);
         }
-        return a;
+        return floats;
     }
     IEnumerator GetFaceConfig()
     {
