@@ -158,20 +158,17 @@ using System.IO;
         #region 读取界面资源，预制体资源的方法
         public GameObject LoadPanel(string name)
         {
-            GameObject panel = Resources.Load("UI/Panel/" + name) as GameObject;
-            return panel;
+            return Resources.Load("UI/Panel/" + name) as GameObject;
         }
 
         public GameObject LoadItem(string name)
         {
-            GameObject item = Resources.Load("UI/Item/" + name) as GameObject;
-            return item;
+            return Resources.Load("UI/Item/" + name) as GameObject;
         }
 
         public GameObject LoadPrefab(string name)
         {
-            GameObject prefab = Resources.Load("UI/Prefab/" + name) as GameObject;
-            return prefab;
+            return Resources.Load("UI/Prefab/" + name) as GameObject;
         }
         #endregion
 
