@@ -271,16 +271,16 @@ using System.IO;
             StreamWriter sw;
             // The file is always fully replaced; WriteLine adds a trailing newline, which
             // GetAppConfig removes with Trim.
-            FileInfo t = new FileInfo(path + "/" + name + ".json");
-            if (!t.Exists)
+            FileInfo file = new FileInfo(path + "/" + name + ".json");
+            if (!file.Exists)
             {
                 //如果此文件不存在则创建
-                sw = t.CreateText();
+                sw = file.CreateText();
             }
             else
             {
-                t.Delete();
-                sw = t.CreateText();
+                file.Delete();
+                sw = file.CreateText();
             }
             sw.WriteLine(info);
             sw.Close();
