@@ -310,11 +310,11 @@ public class ConfigManager : TSingleton<ConfigManager>
             figureCfg.ItemProfiles = jd[i]["ItemProfiles"].ToString();
             // SetFigureData is a comma-separated string such as "0.5,1,0.8", which gives
             // FigureData {0.5, 1, 0.8}. An empty piece, as in "1,,2", makes float.Parse throw.
-            string[] Figure = jd[i]["SetFigureData"].ToString().Split(',');
-            figureCfg.FigureData = new float[Figure.Length];
-            for (int j = 0; j < Figure.Length; j++)
+            string[] dataArr = jd[i]["SetFigureData"].ToString().Split(',');
+            figureCfg.FigureData = new float[dataArr.Length];
+            for (int j = 0; j < dataArr.Length; j++)
             {
-                figureCfg.FigureData[j] = float.Parse(Figure[j], System.Globalization.CultureInfo.InvariantCulture);
+                figureCfg.FigureData[j] = float.Parse(dataArr[j], System.Globalization.CultureInfo.InvariantCulture);
             }
             figureCfg.icon = jd[i]["icon"].ToString();
             this.FigureData.Add(figureCfg);
