@@ -70,10 +70,10 @@ using System.Collections.Generic;
             T t = null;
             if (dicMod.ContainsKey(type))
             {
-                BaseModule b = null;
-                if (dicMod.TryGetValue(type, out b))
+                BaseModule module = null;
+                if (dicMod.TryGetValue(type, out module))
                 {   
-                    t = b as T;
+                    t = module as T;
                 }
             }
             return t;
