@@ -76,7 +76,7 @@ public class LoadUI : BaseUI
 
     //显示界面加载数据情况
 
-    public void LoadAllDataIsOver(string monthdName)
+    public void LoadAllDataIsOver(string methodName)
     {
         // Integer percent of finished steps, for example 4 of 9 gives 44, and the slider then gets
         // 0.44.

@@ -47,7 +47,7 @@ public class LoadUINew : BaseUI
     /// Called after every step finishes. The argument is only a label and is not used. With 4 of 8
     /// done, percent = (int)(4/8*100) = 50, shown as "50%" and a slider value of 0.5.
     /// </summary>
-    public void LoadAllDataIsOver(string monthdName)
+    public void LoadAllDataIsOver(string methodName)
     {
         int percent = (int)(((float)alreadyOverDataCount / dataCount) * 100);
         LoadLabel.text = percent + "%";
