@@ -158,20 +158,17 @@ using System.IO;
         #region 读取界面资源，预制体资源的方法
         public GameObject LoadPanel(string name)
         {
-            GameObject panel = Resources.Load("UI/Panel/" + name) as GameObject;
-            return panel;
+            return Resources.Load("UI/Panel/" + name) as GameObject;
         }
 
         public GameObject LoadItem(string name)
         {
-            GameObject item = Resources.Load("UI/Item/" + name) as GameObject;
-            return item;
+            return Resources.Load("UI/Item/" + name) as GameObject;
         }
 
         public GameObject LoadPrefab(string name)
         {
-            GameObject prefab = Resources.Load("UI/Prefab/" + name) as GameObject;
-            return prefab;
+            return Resources.Load("UI/Prefab/" + name) as GameObject;
         }
         #endregion
 
@@ -274,16 +271,16 @@ using System.IO;
             StreamWriter sw;
             // The file is always fully replaced; WriteLine adds a trailing newline, which
             // GetAppConfig removes with Trim.
-            FileInfo t = new FileInfo(path + "/" + name + ".json");
-            if (!t.Exists)
+            FileInfo file = new FileInfo(path + "/" + name + ".json");
+            if (!file.Exists)
             {
                 //如果此文件不存在则创建
-                sw = t.CreateText();
+                sw = file.CreateText();
             }
             else
             {
-                t.Delete();
-                sw = t.CreateText();
+                file.Delete();
+                sw = file.CreateText();
             }
             sw.WriteLine(info);
             sw.Close();

@@ -76,13 +76,13 @@ public class LoadUI : BaseUI
 
     //显示界面加载数据情况
 
-    public void LoadAllDataIsOver(string monthdName)
+    public void LoadAllDataIsOver(string methodName)
     {
         // Integer percent of finished steps, for example 4 of 9 gives 44, and the slider then gets
         // 0.44.
         int overpercent = (int)((float)alreadyOverDataCount / dataCount * 100);
         LoadLabel.text = overpercent + "%";
-        LoadingSlider.value = overpercent / (float)100;
+        LoadingSlider.value = overpercent / 100f;
         // Every loader calls this after incrementing, so the last one to finish triggers
         // InitModuleData. The loaders run as separate coroutines, so their order of completion is
         // not fixed.
@@ -256,11 +256,11 @@ public class LoadUI : BaseUI
     IEnumerator GetSceneConfig()
     {
         //先连接URL  访问Url后返回接口真正地址
-        WWW url = new WWW(GlobeData.SceneConfigUrl);
-        yield return url;
-        if (String.IsNullOrEmpty(url.error))
+        WWW lookup = new WWW(GlobeData.SceneConfigUrl);
+        yield return lookup;
+        if (String.IsNullOrEmpty(lookup.error))
         {
-            JsonData data = JsonMapper.ToObject(url.text.Trim());
+            JsonData data = JsonMapper.ToObject(lookup.text.Trim());
             // The first request returns a JSON envelope. A "code" other than "200" means there is
             // no path, so the request is retried.
             if (data["code"].ToString() != "200")
@@ -291,7 +291,7 @@ public class LoadUI : BaseUI
         }
         else
         {
-            Debug.Log(url.error);
+            Debug.Log(lookup.error);
             StartCoroutine(GetSceneConfig());
         }
     }
