@@ -429,8 +429,7 @@ public class AccurateUI : MonoBehaviour
         // This is a linear mapping from slider position to centimetres: 0 gives min and 1 gives
         // max. For example, 0.25 on 80–120 gives 90.
         float dis = max - min;
-        float value = dis * sliderValue + min;
-        return value;
+        return dis * sliderValue + min;
     }
     /// <summary>
     /// 身高拖动条拖动函数
@@ -628,8 +627,7 @@ public class AccurateUI : MonoBehaviour
     float CalculateLerpValueCmByDragValue(float sliderValue, float lerpValueCm, float minValue)
     {
         // This has the same form as CalculateFigureData, with the range span passed in directly.
-        float valueCm = lerpValueCm * sliderValue + minValue;
-        return valueCm;
+        return lerpValueCm * sliderValue + minValue;
     }
     void OnDestroy()
     {
