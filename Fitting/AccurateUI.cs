@@ -446,8 +446,8 @@ public class AccurateUI : MonoBehaviour
     {
         // The height slider always maps to the base range, whatever the current figure.
         float distance = GlobeData.BaseRoleShenGaoMax - GlobeData.BaseRoleShenGaoMin;
-        float dis = distance * ShenGaoSlider.value;
-        GlobeData.RoleShenGao = GlobeData.BaseRoleShenGaoMin + dis;
+        float heightAboveMin = distance * ShenGaoSlider.value;
+        GlobeData.RoleShenGao = GlobeData.BaseRoleShenGaoMin + heightAboveMin;
         CalculateNowFigureData();
     }
     void CalculateNowFigureData()
@@ -606,11 +606,11 @@ public class AccurateUI : MonoBehaviour
     {
         //此处对比的Base基础比例下的滑动tiao值
         float valueNow = now - min;
-        float value = max - min;
+        float range = max - min;
         // The result is not clamped. A centimetre value outside min–max gives a value below 0 or
         // above 1, for example now = 60 with a range of 70–110 gives -0.25. If max equals min the
         // division is by zero.
-        return valueNow / value;
+        return valueNow / range;
     }
     /// <summary>
     /// 同步身高
