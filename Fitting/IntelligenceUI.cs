@@ -185,18 +185,18 @@ public class IntelligenceUI : MonoBehaviour
             Grid.AddChild(obj.transform);
 
             obj.AddComponent<FigureItem>();
-            FigureItem cs = obj.GetComponent<FigureItem>();
-            listItemScripts.Add(cs);
-            cs.Init(data[i], this, i);
+            FigureItem itemScript = obj.GetComponent<FigureItem>();
+            listItemScripts.Add(itemScript);
+            itemScript.Init(data[i], this, i);
 
             //第一次默认选中一个
             if (i == GlobeData.FigureSubscripts)
             {
-                cs.OpenSelectIcon();
+                itemScript.OpenSelectIcon();
             }
             else
             {
-                cs.CloseSelectIcon(); 
+                itemScript.CloseSelectIcon(); 
             }
         }
     }
@@ -204,9 +204,9 @@ public class IntelligenceUI : MonoBehaviour
     //同步身高数据
     private void SynchronousHeight(float showValue)
     {
-        float addShengao = showValue / GlobeData.BaseRoleShenGao;
+        float scale = showValue / GlobeData.BaseRoleShenGao;
         // Uniform scale, so the whole model grows with height in proportion to the base height.
-        Role.Instance.gameObject.transform.localScale = new Vector3(addShengao, addShengao, addShengao);
+        Role.Instance.gameObject.transform.localScale = new Vector3(scale, scale, scale);
     }
 
     internal void IfItemOnClick(FigureItem item)
@@ -242,24 +242,24 @@ public class IntelligenceUI : MonoBehaviour
     //同步臀围数据
     private void SynchronousTunWei(float tunWeiCm)
     {
-        float tuanWeiMax = GetSliderValueByValueCm(GlobeData.RoleTunWeiMax, GlobeData.RoleTunWeiMin, GlobeData.RoleTunWei, true);
-        float baseTuanWeiMax = GetSliderValueByValueCm(GlobeData.BaseRoleTunWeiMax, GlobeData.BaseRoleTunWeiMin, GlobeData.BaseRoleTunWei, true);
+        float tunWeiSliderValue = GetSliderValueByValueCm(GlobeData.RoleTunWeiMax, GlobeData.RoleTunWeiMin, GlobeData.RoleTunWei, true);
+        float baseTunWeiSliderValue = GetSliderValueByValueCm(GlobeData.BaseRoleTunWeiMax, GlobeData.BaseRoleTunWeiMin, GlobeData.BaseRoleTunWei, true);
         //如果比本身值大 用index3 (大)
-        if (tuanWeiMax > baseTuanWeiMax)
+        if (tunWeiSliderValue > baseTunWeiSliderValue)
         {
-            float valueByJian1 = (tuanWeiMax - baseTuanWeiMax) * 100;
-            Role.Instance.SpinSMR.SetBlendShapeWeight(3, valueByJian1);
+            float weight = (tunWeiSliderValue - baseTunWeiSliderValue) * 100;
+            Role.Instance.SpinSMR.SetBlendShapeWeight(3, weight);
             Role.Instance.SpinSMR.SetBlendShapeWeight(2, 0);
             // BaseMesh receives the same weights, keeping it in step with the displayed model.
-            GlobeData.BaseMesh.SetBlendShapeWeight(3, valueByJian1);
+            GlobeData.BaseMesh.SetBlendShapeWeight(3, weight);
             GlobeData.BaseMesh.SetBlendShapeWeight(2, 0);
         }
-        else if (tuanWeiMax < baseTuanWeiMax)
+        else if (tunWeiSliderValue < baseTunWeiSliderValue)
         {
-            float valueByjian1 = (baseTuanWeiMax - tuanWeiMax) * 100;
-            Role.Instance.SpinSMR.SetBlendShapeWeight(2, valueByjian1);
+            float weight = (baseTunWeiSliderValue - tunWeiSliderValue) * 100;
+            Role.Instance.SpinSMR.SetBlendShapeWeight(2, weight);
             Role.Instance.SpinSMR.SetBlendShapeWeight(3, 0);
-            GlobeData.BaseMesh.SetBlendShapeWeight(2, valueByjian1);
+            GlobeData.BaseMesh.SetBlendShapeWeight(2, weight);
             GlobeData.BaseMesh.SetBlendShapeWeight(3, 0);
         }
         else
@@ -274,23 +274,23 @@ public class IntelligenceUI : MonoBehaviour
     //同步腰围数据
     private void SynchronousYaoWei(float showValue)
     {
-        float yaoWeiMax = GetSliderValueByValueCm(GlobeData.RoleYaoWeiMax, GlobeData.RoleYaoWeiMin, GlobeData.RoleYaoWei, true);
-        float baseYaoWeiMax = GetSliderValueByValueCm(GlobeData.BaseRoleYaoWeiMax, GlobeData.BaseRoleYaoWeiMin, GlobeData.BaseRoleYaoWei, true);
+        float yaoWeiSliderValue = GetSliderValueByValueCm(GlobeData.RoleYaoWeiMax, GlobeData.RoleYaoWeiMin, GlobeData.RoleYaoWei, true);
+        float baseYaoWeiSliderValue = GetSliderValueByValueCm(GlobeData.BaseRoleYaoWeiMax, GlobeData.BaseRoleYaoWeiMin, GlobeData.BaseRoleYaoWei, true);
         //如果比本身值大 用index1 (大)
-        if (yaoWeiMax > baseYaoWeiMax)
+        if (yaoWeiSliderValue > baseYaoWeiSliderValue)
         {
-            float valueByJian1 = (yaoWeiMax - baseYaoWeiMax) * 100;
-            Role.Instance.SpinSMR.SetBlendShapeWeight(1, valueByJian1);
+            float weight = (yaoWeiSliderValue - baseYaoWeiSliderValue) * 100;
+            Role.Instance.SpinSMR.SetBlendShapeWeight(1, weight);
             Role.Instance.SpinSMR.SetBlendShapeWeight(0, 0);
-            GlobeData.BaseMesh.SetBlendShapeWeight(1, valueByJian1);
+            GlobeData.BaseMesh.SetBlendShapeWeight(1, weight);
             GlobeData.BaseMesh.SetBlendShapeWeight(0, 0);
         }
-        else if (yaoWeiMax < baseYaoWeiMax)
+        else if (yaoWeiSliderValue < baseYaoWeiSliderValue)
         {
-            float valueByjian1 = (baseYaoWeiMax - yaoWeiMax) * 100;
-            Role.Instance.SpinSMR.SetBlendShapeWeight(0, valueByjian1);
+            float weight = (baseYaoWeiSliderValue - yaoWeiSliderValue) * 100;
+            Role.Instance.SpinSMR.SetBlendShapeWeight(0, weight);
             Role.Instance.SpinSMR.SetBlendShapeWeight(1, 0);
-            GlobeData.BaseMesh.SetBlendShapeWeight(0, valueByjian1);
+            GlobeData.BaseMesh.SetBlendShapeWeight(0, weight);
             GlobeData.BaseMesh.SetBlendShapeWeight(1, 0);
         }
         else
@@ -305,24 +305,24 @@ public class IntelligenceUI : MonoBehaviour
     //同步胸围数据
     private void SynchronousXiongWei(float showValue)
     {
-        float xiongWeiMax = GetSliderValueByValueCm(GlobeData.RoleXiongWeiMax, GlobeData.RoleXiongWeiMin, GlobeData.RoleXiongWei, true);
-        float baseXiongWeiMax = GetSliderValueByValueCm(GlobeData.BaseRoleXiongWeiMax, GlobeData.BaseRoleXiongWeiMin, GlobeData.BaseRoleXiongWei, true);
+        float xiongWeiSliderValue = GetSliderValueByValueCm(GlobeData.RoleXiongWeiMax, GlobeData.RoleXiongWeiMin, GlobeData.RoleXiongWei, true);
+        float baseXiongWeiSliderValue = GetSliderValueByValueCm(GlobeData.BaseRoleXiongWeiMax, GlobeData.BaseRoleXiongWeiMin, GlobeData.BaseRoleXiongWei, true);
 
         //如果比本身值大 用index15 (大)
-        if (xiongWeiMax > baseXiongWeiMax)
+        if (xiongWeiSliderValue > baseXiongWeiSliderValue)
         {
-            float valueByJian1 = (xiongWeiMax - baseXiongWeiMax) * 100;
-            Role.Instance.SpinSMR.SetBlendShapeWeight(15, valueByJian1);
+            float weight = (xiongWeiSliderValue - baseXiongWeiSliderValue) * 100;
+            Role.Instance.SpinSMR.SetBlendShapeWeight(15, weight);
             Role.Instance.SpinSMR.SetBlendShapeWeight(14, 0);
-            GlobeData.BaseMesh.SetBlendShapeWeight(15, valueByJian1);
+            GlobeData.BaseMesh.SetBlendShapeWeight(15, weight);
             GlobeData.BaseMesh.SetBlendShapeWeight(14, 0);
         }
-        else if(xiongWeiMax < baseXiongWeiMax)
+        else if(xiongWeiSliderValue < baseXiongWeiSliderValue)
         {
-            float valueByjian1 = (baseXiongWeiMax - xiongWeiMax) * 100;
-            Role.Instance.SpinSMR.SetBlendShapeWeight(14, valueByjian1);
+            float weight = (baseXiongWeiSliderValue - xiongWeiSliderValue) * 100;
+            Role.Instance.SpinSMR.SetBlendShapeWeight(14, weight);
             Role.Instance.SpinSMR.SetBlendShapeWeight(15, 0);
-            GlobeData.BaseMesh.SetBlendShapeWeight(14, valueByjian1);
+            GlobeData.BaseMesh.SetBlendShapeWeight(14, weight);
             GlobeData.BaseMesh.SetBlendShapeWeight(15, 0);
         }
         else
