@@ -81,13 +81,13 @@ public class SetHeadUI : BaseUI
         {
             // The accurate and intelligence panels open after a 0.05 s delay instead of straight
             // away.
-            StartCoroutine(ShowA(0.05f));
+            StartCoroutine(ShowAccurateDelayed(0.05f));
 
         }
         else if (GlobeData.OnceOpenSunPanel == "intelligence")
         {
 
-            StartCoroutine(ShowI(0.05f));
+            StartCoroutine(ShowIntelligenceDelayed(0.05f));
            
         }
         else if (GlobeData.OnceOpenSunPanel == "skin")
@@ -115,9 +115,9 @@ public class SetHeadUI : BaseUI
         }    
 
     }
-    IEnumerator ShowI(float p)
+    IEnumerator ShowIntelligenceDelayed(float delay)
     {
-        yield return new WaitForSeconds(p);
+        yield return new WaitForSeconds(delay);
         GlobeData.OnceOpenSunPanel = "intelligence";
         CurrentSubPanel = "intelligence";
         OpenSubPanelCloseOther("Intelligence");
@@ -125,8 +125,8 @@ public class SetHeadUI : BaseUI
         // The face-shaping panels hide all clothing. The hair, face and skin tabs show it again.
         DressManager.Instance.HideAllCloth();
     }
-    IEnumerator ShowA(float p) {
-        yield return new WaitForSeconds(p);
+    IEnumerator ShowAccurateDelayed(float delay) {
+        yield return new WaitForSeconds(delay);
         GlobeData.OnceOpenSunPanel = "accurate";
         CurrentSubPanel = "accurate";
         OpenSubPanelCloseOther("Accurate");
@@ -346,8 +346,8 @@ public class SetHeadUI : BaseUI
             Grid.repositionNow = true;
         }
         //不够数补齐
-        int sub = 10 - listCfg.Count;
-        for (int i = 0; i < sub; i ++)
+        int placeholderCount = 10 - listCfg.Count;
+        for (int i = 0; i < placeholderCount; i ++)
         {
             GameObject go = NGUITools.AddChild(Grid.gameObject, item);
             Grid.AddChild(go.transform);
