@@ -122,8 +122,8 @@ public class HeadItem : BaseUI, ISelectIcon
             // The skin texture must have at least four comma-separated parts, such as "a,b,c,d".
             // With fewer parts the next line throws IndexOutOfRangeException; any extra parts are
             // ignored.
-            string[] skinReg = skinCfg.texture.Split(',');
-            TSingleton<SkinManager>.Instance.SetSkin(skinReg[0], skinReg[1], skinReg[2], skinReg[3]);
+            string[] skinParts = skinCfg.texture.Split(',');
+            TSingleton<SkinManager>.Instance.SetSkin(skinParts[0], skinParts[1], skinParts[2], skinParts[3]);
         }
         else
         {
