@@ -7,13 +7,13 @@ using UnityEngine;
 public class SkinManager : TSingleton<SkinManager>
 {
     /// <summary> 手脚材质 </summary>
-    public Material HandAndFootShader;
+    public Material HandAndFootMaterial;
 
     /// <summary> 四肢材质 </summary>
-    public Material ArmAndLegShader;
+    public Material ArmAndLegMaterial;
 
     /// <summary> 身体材质 </summary>
-    public Material SpinShader;
+    public Material SpinMaterial;
 
     /// <summary> 肤色编号 </summary>
     public string ColorNumber;
@@ -26,9 +26,9 @@ public class SkinManager : TSingleton<SkinManager>
         ColorNumber = "01";
         // The material slot order is fixed: 0 is the body, 1 the limbs and 2 the hands and feet. A
         // mesh with fewer than three materials throws here.
-        HandAndFootShader = Role.Instance.SpinMesh.GetComponent<SkinnedMeshRenderer>().materials[2];
-        ArmAndLegShader = Role.Instance.SpinMesh.GetComponent<SkinnedMeshRenderer>().materials[1];
-        SpinShader = Role.Instance.SpinMesh.GetComponent<SkinnedMeshRenderer>().materials[0];
+        HandAndFootMaterial = Role.Instance.SpinMesh.GetComponent<SkinnedMeshRenderer>().materials[2];
+        ArmAndLegMaterial = Role.Instance.SpinMesh.GetComponent<SkinnedMeshRenderer>().materials[1];
+        SpinMaterial = Role.Instance.SpinMesh.GetComponent<SkinnedMeshRenderer>().materials[0];
     }
 
     /// <summary>
@@ -37,9 +37,9 @@ public class SkinManager : TSingleton<SkinManager>
     public void SetSkin(string color, string shenti, string shoujiao, string sizhi)
     {
         ColorNumber = color;
-        SpinShader.mainTexture = Resources.Load(SkinPath + shenti) as Texture;
-        HandAndFootShader.mainTexture = Resources.Load(SkinPath + shoujiao) as Texture;
-        ArmAndLegShader.mainTexture = Resources.Load(SkinPath + sizhi) as Texture;
+        SpinMaterial.mainTexture = Resources.Load(SkinPath + shenti) as Texture;
+        HandAndFootMaterial.mainTexture = Resources.Load(SkinPath + shoujiao) as Texture;
+        ArmAndLegMaterial.mainTexture = Resources.Load(SkinPath + sizhi) as Texture;
         // The head texture name is built from the current head name plus ColorNumber, for example
         // "RoleTex/" + "02_" + "01", so color must be set before this call.
         SetHeadTex(TSingleton<HeadManager>.Instance.GetHeadName());
@@ -68,14 +68,14 @@ public class SkinManager : TSingleton<SkinManager>
     /// </summary>
     public void SetSkin(Texture handAndFoot, Texture armAndLeg, Texture spin, Texture eyes, Texture face)
     {
-        HandAndFootShader.mainTexture = handAndFoot;
-        ArmAndLegShader.mainTexture = armAndLeg;
-        SpinShader.mainTexture = spin;
+        HandAndFootMaterial.mainTexture = handAndFoot;
+        ArmAndLegMaterial.mainTexture = armAndLeg;
+        SpinMaterial.mainTexture = spin;
     }
 
     public void SetSkin(Texture spin)
     {
-        SpinShader.mainTexture = spin;
+        SpinMaterial.mainTexture = spin;
     }
 
     /// <summary>
