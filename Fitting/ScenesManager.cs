@@ -55,7 +55,7 @@ public class ScenesManager : TSingleton<ScenesManager>
         for (int i = 0; i < BG3D.childCount; i++)
         {
             // If the requested model is already loaded, nothing is rebuilt; the match is by object
-            // name, which line 555 sets.
+            // name, which is set below.
             if (BG3D.GetChild(i).name == cfg.model)
             {
                 return;
