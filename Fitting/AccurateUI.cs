@@ -429,8 +429,7 @@ public class AccurateUI : MonoBehaviour
         // This is a linear mapping from slider position to centimetres: 0 gives min and 1 gives
         // max. For example, 0.25 on 80–120 gives 90.
         float dis = max - min;
-        float value = dis * sliderValue + min;
-        return value;
+        return dis * sliderValue + min;
     }
     /// <summary>
     /// 身高拖动条拖动函数
@@ -447,8 +446,8 @@ public class AccurateUI : MonoBehaviour
     {
         // The height slider always maps to the base range, whatever the current figure.
         float distance = GlobeData.BaseRoleShenGaoMax - GlobeData.BaseRoleShenGaoMin;
-        float dis = distance * ShenGaoSlider.value;
-        GlobeData.RoleShenGao = GlobeData.BaseRoleShenGaoMin + dis;
+        float heightAboveMin = distance * ShenGaoSlider.value;
+        GlobeData.RoleShenGao = GlobeData.BaseRoleShenGaoMin + heightAboveMin;
         CalculateNowFigureData();
     }
     void CalculateNowFigureData()
@@ -607,11 +606,11 @@ public class AccurateUI : MonoBehaviour
     {
         //此处对比的Base基础比例下的滑动tiao值
         float valueNow = now - min;
-        float value = max - min;
+        float range = max - min;
         // The result is not clamped. A centimetre value outside min–max gives a value below 0 or
         // above 1, for example now = 60 with a range of 70–110 gives -0.25. If max equals min the
         // division is by zero.
-        return valueNow / value;
+        return valueNow / range;
     }
     /// <summary>
     /// 同步身高
@@ -628,8 +627,7 @@ public class AccurateUI : MonoBehaviour
     float CalculateLerpValueCmByDragValue(float sliderValue, float lerpValueCm, float minValue)
     {
         // This has the same form as CalculateFigureData, with the range span passed in directly.
-        float valueCm = lerpValueCm * sliderValue + minValue;
-        return valueCm;
+        return lerpValueCm * sliderValue + minValue;
     }
     void OnDestroy()
     {
