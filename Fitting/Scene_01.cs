@@ -12,8 +12,8 @@ public class Scene_01 : MonoBehaviour
     {
         // Euler y wraps to 0–360, so clamping to 160–200 keeps the camera within ±20° of facing
         // backward.
-        sceneCamera.transform.localEulerAngles = new Vector3(sceneCamera.transform.localEulerAngles.x,
-            Mathf.Clamp(sceneCamera.transform.localEulerAngles.y, 160, 200), sceneCamera.transform.localEulerAngles.z);
+        sceneCamera.localEulerAngles = new Vector3(sceneCamera.localEulerAngles.x,
+            Mathf.Clamp(sceneCamera.localEulerAngles.y, 160, 200), sceneCamera.localEulerAngles.z);
     }
 
     public void TouchHandleCamera(float value)

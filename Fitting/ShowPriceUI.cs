@@ -73,16 +73,16 @@ public class ShowPriceUI : BaseUI
         GLLINES.Instance.AddLine(line_01);
         GLLINES.Instance.AddLine(line_02);
         // Each tag sits at the first point of its line.
-        Upper.transform.localPosition = new Vector3(line_01[0].localPosition.x, line_01[0].localPosition.y,0f);
-        Lower.transform.localPosition = new Vector3(line_02[0].localPosition.x, line_02[0].localPosition.y, 0f);
+        Upper.localPosition = new Vector3(line_01[0].localPosition.x, line_01[0].localPosition.y,0f);
+        Lower.localPosition = new Vector3(line_02[0].localPosition.x, line_02[0].localPosition.y, 0f);
         //拿到资源
         GameObject targetPoint = TSingleton<LoadManager>.Instance.LoadItem("TargetIcon");
         GameObject gT = GameObject.Instantiate(targetPoint);
         GameObject gF = GameObject.Instantiate(targetPoint);
         gT.transform.name = "TargetIcon";
         gF.transform.name = "TargetIcon";
-        gT.transform.parent = Upper.transform;
-        gF.transform.parent = Lower.transform;
+        gT.transform.parent = Upper;
+        gF.transform.parent = Lower;
         gT.transform.localScale = Vector3.one;
         gF.transform.localScale = Vector3.one;
         // These keys let ShowPriceByType and ClearPriceByType find the line for a tag.
@@ -118,18 +118,18 @@ public class ShowPriceUI : BaseUI
             // price labels. A shorter name shares one label with the price in BG01.
             if (cfg.name.Length > 4)
             {
-                Upper.transform.FindChild("BG").FindChild("Title").GetComponent<UILabel>().text = cfg.name;
+                Upper.FindChild("BG").FindChild("Title").GetComponent<UILabel>().text = cfg.name;
 
-                Upper.transform.FindChild("BG").FindChild("Price").GetComponent<UILabel>().text = cfg.price;
-                Upper.transform.FindChild("BG").gameObject.SetActive(true);
-                Upper.transform.FindChild("BG01").gameObject.SetActive(false);
+                Upper.FindChild("BG").FindChild("Price").GetComponent<UILabel>().text = cfg.price;
+                Upper.FindChild("BG").gameObject.SetActive(true);
+                Upper.FindChild("BG01").gameObject.SetActive(false);
 
             }
             else
             {
-                Upper.transform.FindChild("BG01").FindChild("Title").GetComponent<UILabel>().text = cfg.name + " " + cfg.price;
-                Upper.transform.FindChild("BG01").gameObject.SetActive(true);
-                Upper.transform.FindChild("BG").gameObject.SetActive(false);
+                Upper.FindChild("BG01").FindChild("Title").GetComponent<UILabel>().text = cfg.name + " " + cfg.price;
+                Upper.FindChild("BG01").gameObject.SetActive(true);
+                Upper.FindChild("BG").gameObject.SetActive(false);
 
             }
             
@@ -152,20 +152,20 @@ public class ShowPriceUI : BaseUI
             lowerTargetIcon = Lower.FindChild("TargetIcon");
             if (lowerCfg.name.Length > 4)
             {
-                Lower.transform.FindChild("BG").FindChild("Title").GetComponent<UILabel>().text = lowerCfg.name;
+                Lower.FindChild("BG").FindChild("Title").GetComponent<UILabel>().text = lowerCfg.name;
 
-                Lower.transform.FindChild("BG").FindChild("Price").GetComponent<UILabel>().text = lowerCfg.price;
+                Lower.FindChild("BG").FindChild("Price").GetComponent<UILabel>().text = lowerCfg.price;
 
-                Lower.transform.FindChild("BG").gameObject.SetActive(true);
-                Lower.transform.FindChild("BG01").gameObject.SetActive(false);
+                Lower.FindChild("BG").gameObject.SetActive(true);
+                Lower.FindChild("BG01").gameObject.SetActive(false);
             }
             else
             {
 
-                Lower.transform.FindChild("BG01").FindChild("Title").GetComponent<UILabel>().text = lowerCfg.name +" "+ lowerCfg.price;
+                Lower.FindChild("BG01").FindChild("Title").GetComponent<UILabel>().text = lowerCfg.name +" "+ lowerCfg.price;
 
-                Lower.transform.FindChild("BG01").gameObject.SetActive(true);
-                Lower.transform.FindChild("BG").gameObject.SetActive(false);
+                Lower.FindChild("BG01").gameObject.SetActive(true);
+                Lower.FindChild("BG").gameObject.SetActive(false);
             }
             
             isLower = true;
@@ -186,7 +186,7 @@ public class ShowPriceUI : BaseUI
             Vector3 UiPos = TSingleton<UIManager>.Instance.RootUI.transform.InverseTransformPoint(TSingleton<UIManager>.Instance.UICamera.ScreenToWorldPoint(ScreenPos));
             line_01[line_01.Length - 1].localPosition = UiPos;
 
-            Vector3 padding2 = Upper.transform.InverseTransformPoint(TSingleton<UIManager>.Instance.UICamera.ScreenToWorldPoint(ScreenPos));
+            Vector3 padding2 = Upper.InverseTransformPoint(TSingleton<UIManager>.Instance.UICamera.ScreenToWorldPoint(ScreenPos));
             upperTargetIcon.localPosition = new Vector3(padding2.x, padding2.y, 0f);
         }
         
@@ -200,7 +200,7 @@ public class ShowPriceUI : BaseUI
             Vector3 UiPosBottom = TSingleton<UIManager>.Instance.RootUI.transform.InverseTransformPoint(TSingleton<UIManager>.Instance.UICamera.ScreenToWorldPoint(ScreenPosBottom));
             line_02[line_02.Length - 1].localPosition = UiPosBottom;
 
-            Vector3 padding = Lower.transform.InverseTransformPoint(TSingleton<UIManager>.Instance.UICamera.ScreenToWorldPoint(ScreenPosBottom));
+            Vector3 padding = Lower.InverseTransformPoint(TSingleton<UIManager>.Instance.UICamera.ScreenToWorldPoint(ScreenPosBottom));
             lowerTargetIcon.localPosition = new Vector3(padding.x, padding.y, 0f);
         }
     }
