@@ -193,7 +193,7 @@ public class MainGame : BaseUI
     {
         for (int i = 0; i < ListBaseMeshVer3.Count; i++)
         {
-            GameObject g= Instantiate(_cube) as GameObject;
+            GameObject g= Instantiate(_cube);
             // Places one small cube per vertex at its base position plus its recorded offset.
             g.transform.position = ListBaseMeshVer3[i] + lerpList[i];
             g.transform.localScale = new Vector3(0.01f, 0.01f, 0.01f);

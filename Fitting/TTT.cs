@@ -54,7 +54,7 @@ public class TTT : MonoBehaviour {
     {
         // Each new marker starts at the local origin under this object, so it has no effect on the
         // polygon until it is moved and UpdatePos runs.
-        GameObject obj = GameObject.Instantiate(pos) as GameObject;
+        GameObject obj = GameObject.Instantiate(pos);
         obj.transform.parent = transform;
         obj.transform.localPosition = new Vector3(0, 0, 0);
         posTF.Add(obj.transform);
