@@ -9,8 +9,8 @@ using UnityEngine;
 public class ShowPriceUI : BaseUI
 {
     #region 变量
-    private Transform[] line_01;
-    private Transform[] line_02;
+    private Transform[] upperLine;
+    private Transform[] lowerLine;
     private Transform gLLine;
     private int lineCount;
     private Dictionary<Transform, Transform[]> dicLine;
@@ -68,26 +68,26 @@ public class ShowPriceUI : BaseUI
         gLLine = TSingleton<LoadManager>.Instance.LoadPrefab("GLLine").transform;
         // Each line has three points: the tag end, an elbow and an end that FixedUpdate moves onto
         // the body.
-        line_01 = InitLine(new Vector3(-160f, 258f, 0f), new Vector3(-118f, 258f, 0f), new Vector3(-74f, 164f, 0f));
-        line_02 = InitLine(new Vector3(160f, -240f, 0f), new Vector3(100f, -240f, 0f), new Vector3(54f, -118f, 0f));
-        GLLINES.Instance.AddLine(line_01);
-        GLLINES.Instance.AddLine(line_02);
+        upperLine = InitLine(new Vector3(-160f, 258f, 0f), new Vector3(-118f, 258f, 0f), new Vector3(-74f, 164f, 0f));
+        lowerLine = InitLine(new Vector3(160f, -240f, 0f), new Vector3(100f, -240f, 0f), new Vector3(54f, -118f, 0f));
+        GLLINES.Instance.AddLine(upperLine);
+        GLLINES.Instance.AddLine(lowerLine);
         // Each tag sits at the first point of its line.
-        Upper.localPosition = new Vector3(line_01[0].localPosition.x, line_01[0].localPosition.y,0f);
-        Lower.localPosition = new Vector3(line_02[0].localPosition.x, line_02[0].localPosition.y, 0f);
+        Upper.localPosition = new Vector3(upperLine[0].localPosition.x, upperLine[0].localPosition.y,0f);
+        Lower.localPosition = new Vector3(lowerLine[0].localPosition.x, lowerLine[0].localPosition.y, 0f);
         //拿到资源
         GameObject targetPoint = TSingleton<LoadManager>.Instance.LoadItem("TargetIcon");
-        GameObject gT = GameObject.Instantiate(targetPoint);
-        GameObject gF = GameObject.Instantiate(targetPoint);
-        gT.transform.name = "TargetIcon";
-        gF.transform.name = "TargetIcon";
-        gT.transform.parent = Upper;
-        gF.transform.parent = Lower;
-        gT.transform.localScale = Vector3.one;
-        gF.transform.localScale = Vector3.one;
+        GameObject upperIcon = GameObject.Instantiate(targetPoint);
+        GameObject lowerIcon = GameObject.Instantiate(targetPoint);
+        upperIcon.transform.name = "TargetIcon";
+        lowerIcon.transform.name = "TargetIcon";
+        upperIcon.transform.parent = Upper;
+        lowerIcon.transform.parent = Lower;
+        upperIcon.transform.localScale = Vector3.one;
+        lowerIcon.transform.localScale = Vector3.one;
         // These keys let ShowPriceByType and ClearPriceByType find the line for a tag.
-        dicLine.Add(Upper, line_01);
-        dicLine.Add(Lower, line_02);
+        dicLine.Add(Upper, upperLine);
+        dicLine.Add(Lower, lowerLine);
       
         //两条直线
         GLLINES.Instance.OpenGLLINES();
@@ -105,7 +105,7 @@ public class ShowPriceUI : BaseUI
         //如果没有装备则把直线移除
         if (DressManager.Instance.Equip[3].childCount < 1)
         {
-            GLLINES.Instance.RomoveLineByObj(line_01);
+            GLLINES.Instance.RomoveLineByObj(upperLine);
             Upper.gameObject.SetActive(false);
             isUpper = false;
         }
@@ -140,7 +140,7 @@ public class ShowPriceUI : BaseUI
         //如果没有装备则把直线移除
         if (DressManager.Instance.Equip[4].childCount < 1)
         {
-            GLLINES.Instance.RomoveLineByObj(line_02);
+            GLLINES.Instance.RomoveLineByObj(lowerLine);
             Lower.gameObject.SetActive(false);
             isLower = false;
         }
@@ -184,10 +184,10 @@ public class ShowPriceUI : BaseUI
         {
             Vector3 ScreenPos = Camera.main.WorldToScreenPoint(targetUpper.position);
             Vector3 UiPos = TSingleton<UIManager>.Instance.RootUI.transform.InverseTransformPoint(TSingleton<UIManager>.Instance.UICamera.ScreenToWorldPoint(ScreenPos));
-            line_01[line_01.Length - 1].localPosition = UiPos;
+            upperLine[upperLine.Length - 1].localPosition = UiPos;
 
-            Vector3 padding2 = Upper.InverseTransformPoint(TSingleton<UIManager>.Instance.UICamera.ScreenToWorldPoint(ScreenPos));
-            upperTargetIcon.localPosition = new Vector3(padding2.x, padding2.y, 0f);
+            Vector3 upperIconPos = Upper.InverseTransformPoint(TSingleton<UIManager>.Instance.UICamera.ScreenToWorldPoint(ScreenPos));
+            upperTargetIcon.localPosition = new Vector3(upperIconPos.x, upperIconPos.y, 0f);
         }
         
 
@@ -198,10 +198,10 @@ public class ShowPriceUI : BaseUI
             Vector3 ScreenPosBottom = Camera.main.WorldToScreenPoint(targetLower.position);
             //再将屏幕坐标转为与Rootui坐标相同的ui坐标
             Vector3 UiPosBottom = TSingleton<UIManager>.Instance.RootUI.transform.InverseTransformPoint(TSingleton<UIManager>.Instance.UICamera.ScreenToWorldPoint(ScreenPosBottom));
-            line_02[line_02.Length - 1].localPosition = UiPosBottom;
+            lowerLine[lowerLine.Length - 1].localPosition = UiPosBottom;
 
-            Vector3 padding = Lower.InverseTransformPoint(TSingleton<UIManager>.Instance.UICamera.ScreenToWorldPoint(ScreenPosBottom));
-            lowerTargetIcon.localPosition = new Vector3(padding.x, padding.y, 0f);
+            Vector3 lowerIconPos = Lower.InverseTransformPoint(TSingleton<UIManager>.Instance.UICamera.ScreenToWorldPoint(ScreenPosBottom));
+            lowerTargetIcon.localPosition = new Vector3(lowerIconPos.x, lowerIconPos.y, 0f);
         }
     }
 
@@ -265,26 +265,26 @@ public class ShowPriceUI : BaseUI
             obj.transform.name="Point_"+i;
             points[i] = obj.transform;
         }
-        Transform[] gltarns = new Transform[num];
-        Transform[] gltarns01 = new Transform[points.Length*2];
+        Transform[] linePoints = new Transform[num];
+        Transform[] doubledPoints = new Transform[points.Length*2];
 
         int count = 0;
         for(int i = 0;i<points.Length;i++)
         {
-            gltarns01[count] = points[i];
-            gltarns01[count+1] = points[i];
+            doubledPoints[count] = points[i];
+            doubledPoints[count+1] = points[i];
             count += 2;
                 
         }
 
         count = 0;
-        for (int i = 1; i < gltarns01.Length - 1; i++)
+        for (int i = 1; i < doubledPoints.Length - 1; i++)
         {
-            gltarns[count] = gltarns01[i];
+            linePoints[count] = doubledPoints[i];
             count++;
         }
         lineCount++;
-        return gltarns;
+        return linePoints;
     } 
     #endregion
 }
