@@ -152,24 +152,24 @@ public class MainGame : BaseUI
         // Expects a comma separated list such as "1.5,2,3", which gives {1.5, 2, 3}, with '.' as
         // the decimal mark whatever the culture; an empty or malformed part throws.
         string[] str = value.Split(',');
-        float[] a = new float[str.Length];
+        float[] floats = new float[str.Length];
         for (int i = 0; i < str.Length; i++)
         {
-            a[i] = float.Parse(str[i], System.Globalization.CultureInfo.InvariantCulture);
+            floats[i] = float.Parse(str[i], System.Globalization.CultureInfo.InvariantCulture);
         }
-        return a;  
+        return floats;  
     }
 
     void InitBaseModel()
     {
         Mesh tempMesh = new Mesh();
         BaseMesh.BakeMesh(tempMesh);
-        var temp = tempMesh.vertices;
-        for (int i = 0; i < temp.Length; i++)
+        var vertices = tempMesh.vertices;
+        for (int i = 0; i < vertices.Length; i++)
         {
             // The base shape is captured once from the baked skinned mesh, in the pose it has at
             // Start.
-            ListBaseMeshVer3.Add(new Vector3(temp[i].x, temp[i].y, temp[i].z));
+            ListBaseMeshVer3.Add(new Vector3(vertices[i].x, vertices[i].y, vertices[i].z));
         }
     }
 
@@ -178,12 +178,12 @@ public class MainGame : BaseUI
         Mesh tempMesh = new Mesh();
         BaseMesh.BakeMesh(tempMesh);
         lerpList.Clear();
-        var temp = tempMesh.vertices;
-        for (int i = 0; i < temp.Length; i++)
+        var vertices = tempMesh.vertices;
+        for (int i = 0; i < vertices.Length; i++)
         {
             // Entries are matched by index, so the baked mesh must have the same vertex count as
             // when the base list was captured.
-            Vector3 t = new Vector3(temp[i].x, temp[i].y, temp[i].z) - ListBaseMeshVer3[i];
+            Vector3 t = new Vector3(vertices[i].x, vertices[i].y, vertices[i].z) - ListBaseMeshVer3[i];
             lerpList.Add(t);
         }
     }
