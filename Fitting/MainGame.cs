@@ -183,8 +183,7 @@ public class MainGame : BaseUI
         {
             // Entries are matched by index, so the baked mesh must have the same vertex count as
             // when the base list was captured.
-            Vector3 t = new Vector3(vertices[i].x, vertices[i].y, vertices[i].z) - ListBaseMeshVer3[i];
-            lerpList.Add(t);
+            lerpList.Add(new Vector3(vertices[i].x, vertices[i].y, vertices[i].z) - ListBaseMeshVer3[i]);
         }
     }
 
