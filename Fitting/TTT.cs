@@ -89,7 +89,7 @@ public class TTT : MonoBehaviour {
         a = null;
         MeshChange(gameObject.GetComponent<SkinnedMeshRenderer>(), gameObject.GetComponent<Cloth>());
     }
-    IEnumerator VV() {
+    IEnumerator DelayedMeshChange() {
         yield return new WaitForSeconds(0.1F);
         MeshChange(gameObject.GetComponent<SkinnedMeshRenderer>(), gameObject.GetComponent<Cloth>());
     }
@@ -138,20 +138,20 @@ public class TTT : MonoBehaviour {
                 {//不在区域内
                     // 1000 is used as an upper bound on distance. If no marker is closer, the
                     // vertex moves to (0, 0).
-                    float dis = 1000;//一个较大值
-                    Vector2 v2 = new Vector2(0, 0);
+                    float nearestDistance = 1000;//一个较大值
+                    Vector2 nearestMarker = new Vector2(0, 0);
                     for (int j = 0; j < posVC.Count; j++)
                     {
                         Vector2 v1 = new Vector2(newVC[i].x, newVC[i].y);//遍历过来的点
-                        float node = Vector2.Distance(posVC[j], v1);
-                        if (node < dis)
+                        float distance = Vector2.Distance(posVC[j], v1);
+                        if (distance < nearestDistance)
                         {
-                            dis = node;
-                            v2 = posVC[j];
+                            nearestDistance = distance;
+                            nearestMarker = posVC[j];
                         }
                     }
-                    newVC[i].x = v2.x;
-                    if (v2.y > newVC[i].y)
+                    newVC[i].x = nearestMarker.x;
+                    if (nearestMarker.y > newVC[i].y)
                     {
                         if (newVC[i].y < cube1.localPosition.y)
                         {
@@ -164,7 +164,7 @@ public class TTT : MonoBehaviour {
                     }
                     else
                     {
-                        newVC[i].y = v2.y;
+                        newVC[i].y = nearestMarker.y;
                     }
                     
                     newVC[i].z = 0;
