@@ -15,7 +15,7 @@ public class MainUI : BaseUI
     public UISprite DianBtn;
     public UISprite WuTaiBtn;
     public UISprite ReturnBtn;
-    bool showUIIsOpenOrClose;
+    bool priceUIOpen;
     private GameObject dressPanel;//获得换装UI
     public override EnumUIType GetUIType()
     {
@@ -32,7 +32,7 @@ public class MainUI : BaseUI
         TSingleton<EventManager>.Instance.OnClick(WuTaiBtn.gameObject, OnClickWuTaiBtn);
         TSingleton<EventManager>.Instance.OnClick(ReturnBtn.gameObject, OnClickReturnBtn);
         // Refreshes the button states after the first yield, once the dress state is in place.
-        StartCoroutine(WaitDestory());
+        StartCoroutine(ShowBtnAfterFrame());
     }
     public override void OnLoad()
     {
@@ -50,9 +50,9 @@ public class MainUI : BaseUI
 
     private void Instance_callBackForMainUI(object obj)
     {
-        StartCoroutine(WaitDestory());
+        StartCoroutine(ShowBtnAfterFrame());
     }
-    IEnumerator WaitDestory()
+    IEnumerator ShowBtnAfterFrame()
     {
         // Yielding the number 2 waits a single frame, not two seconds.
         yield return 2;
@@ -119,15 +119,15 @@ public class MainUI : BaseUI
     void OnClickShowPriceUISwicth(GameObject go)//点击了显示价格按钮
     {
         if (!DressManager.Instance.IsDress) return;
-        if (!showUIIsOpenOrClose)
+        if (!priceUIOpen)
         {
             TSingleton<UIManager>.Instance.OpenUI(EnumUIType.SHOWPRICEUI);
-            showUIIsOpenOrClose = true;
+            priceUIOpen = true;
         }
         else
         {
             TSingleton<UIManager>.Instance.CloseAllUIButDontCloseByType(EnumUIType.MAINUI);
-            showUIIsOpenOrClose = false;
+            priceUIOpen = false;
         }
     }
     void OnClickWuTaiBtn(GameObject go)
