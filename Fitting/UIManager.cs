@@ -93,7 +93,7 @@ using UnityEngine;
 
         public void CloseAllUIButDontCloseByType(params EnumUIType[] listType)
         {
-            List<EnumUIType> list = new List<EnumUIType>();
+            List<EnumUIType> typesToClose = new List<EnumUIType>();
             // Keys are collected first and closed afterwards, because removing entries while
             // enumerating the dictionary would throw.
             foreach (var item in openUIDic)
@@ -109,13 +109,13 @@ using UnityEngine;
 				}
                 if (!keep)
                 {
-                    list.Add(item.Key);
+                    typesToClose.Add(item.Key);
                 }
             }
 
-            for (int i = 0; i < list.Count; i++)
+            for (int i = 0; i < typesToClose.Count; i++)
             {
-                CloseUI(list[i]);
+                CloseUI(typesToClose[i]);
             }
         }
 
