@@ -52,12 +52,12 @@ public class DebugMassage : MonoBehaviour
 		// The whole text is rebuilt from the queue on every message; Split always yields at least
 		// one field, so every entry is kept.
 		myLog = string.Empty;  
-		foreach(string mylog in myLogQueue)  
+		foreach(string entry in myLogQueue)  
 		{  
-			string[] fields = mylog.Split('-');  
+			string[] fields = entry.Split('-');  
 			if (fields.Length > 0)  
 			{  
-				myLog += mylog;  
+				myLog += entry;  
 			}  
 		}  
 	}  

@@ -49,12 +49,12 @@ public class MyLog : MonoBehaviour {
             myLogQueue.Dequeue();
 		}
 		myLog = string.Empty;
-		foreach ( string mylog in myLogQueue )
+		foreach ( string entry in myLogQueue )
 		{
-			string[] temp=mylog.Split('-');
-			if(temp.Length>0)
+			string[] fields=entry.Split('-');
+			if(fields.Length>0)
 			{
-				myLog +=mylog;
+				myLog +=entry;
 			}
 		}
 	}
