@@ -6,7 +6,7 @@ using System.Collections;
 /// </summary>
 public class loadAss : MonoBehaviour {
 
-	GameObject aa;
+	GameObject garment;
 	public GameObject body;
 	public AnimationClip dc;
 	// Use this for initialization
@@ -18,19 +18,19 @@ public class loadAss : MonoBehaviour {
 		yield return www;
 		if (!string.IsNullOrEmpty (www.error))
 			yield break;
-		Animation zc = body.GetComponent<Animation> ();
+		Animation bodyAnimation = body.GetComponent<Animation> ();
 
-		aa = Instantiate (www.assetBundle.mainAsset) as GameObject;
+		garment = Instantiate (www.assetBundle.mainAsset) as GameObject;
 		www.assetBundle.Unload (false);
 		www.Dispose ();
-		aa.GetComponent<Animation> ().AddClip (dc, "dc");
+		garment.GetComponent<Animation> ().AddClip (dc, "dc");
 		// Waits one frame before parenting and enabling the cloth.
-		yield return aa;
-		aa.transform.parent = body.transform.parent;
-		zc.Play ("Take 001");
+		yield return garment;
+		garment.transform.parent = body.transform.parent;
+		bodyAnimation.Play ("Take 001");
 		// Cloth and its colliders are enabled only after the garment sits under the body's parent.
-		aa.GetComponentInChildren<Cloth> ().enabled = true;
-		CapsuleCollider[] caps = aa.GetComponentsInChildren<CapsuleCollider> ();
+		garment.GetComponentInChildren<Cloth> ().enabled = true;
+		CapsuleCollider[] caps = garment.GetComponentsInChildren<CapsuleCollider> ();
 		foreach (CapsuleCollider ca in caps) {
 			ca.enabled = true;
 		}
