@@ -16,8 +16,8 @@ public class bodyMatChange : MonoBehaviour {
 	/// <summary>
 	/// true shows the cut-off texture, false the normal one.
 	/// </summary>
-	public void ChangeBodyTexture(bool oo){
-		if(oo == true){
+	public void ChangeBodyTexture(bool value){
+		if(value == true){
 			body.material.mainTexture = CutoffTexture;
 		}else{
 			body.material.mainTexture = basicTexture;
