@@ -42,8 +42,7 @@ public class Game : MonoBehaviour
 
         // AutoSetSkin is added only once to the persistent object, so reloading the scene does not
         // stack copies.
-        AutoSetSkin auto = ExternalInteraction.Instance.gameObject.GetComponent<AutoSetSkin>();
-        if (auto == null)
+        if (ExternalInteraction.Instance.gameObject.GetComponent<AutoSetSkin>() == null)
         {
             ExternalInteraction.Instance.gameObject.AddComponent<AutoSetSkin>();
         }

@@ -31,7 +31,6 @@ public class ShowMsgUI : MonoBehaviour
     {
         GameObject showMsg = NGUITools.AddChild(gameObject, MsgItem);
         showMsg.AddComponent<MsgItem>();
-        MsgItem script = showMsg.GetComponent<MsgItem>();
-        script.InitThis(content, showTime, showPos);
+        showMsg.GetComponent<MsgItem>().InitThis(content, showTime, showPos);
     }    
 }
