@@ -198,7 +198,7 @@ public class DressManager : MonoBehaviour
         ClearEquip();
 
 
-        GameObject obj = Instantiate(go) as GameObject;
+        GameObject obj = Instantiate(go);
         AddAnim(obj.transform);
         obj.AddComponent<ClothItem>();
         obj.GetComponent<ClothItem>().cfg = cfg;
@@ -789,7 +789,7 @@ public class DressManager : MonoBehaviour
         NowTransFormCloth = cfg;
 
         CalculationMutexCloth();
-        GameObject go = Instantiate(mesh) as GameObject;
+        GameObject go = Instantiate(mesh);
         AddAnim(go.transform);
         go.AddComponent<ClothItem>();
         var cloth = go.GetComponent<ClothItem>();
