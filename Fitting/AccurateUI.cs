@@ -231,7 +231,7 @@ public class AccurateUI : MonoBehaviour
     {
         // Scale, centimetre values, ranges and blend weights are saved together so that
         // ResetFigure can return the model to this state.
-        GlobeData.RoleScale = Role.Instance.gameObject.transform.localScale;
+        GlobeData.RoleScale = Role.Instance.transform.localScale;
         GlobeData.oldHeight = GlobeData.RoleShenGao;
         GlobeData.oldHeightMax = GlobeData.RoleShenGaoMax;
         GlobeData.oldHeightMin = GlobeData.RoleShenGaoMin;
@@ -352,7 +352,7 @@ public class AccurateUI : MonoBehaviour
 
         // Reset restores centimetres, ranges, scale and weights but not the slider positions.
         // OnEnable places the sliders from these GlobeData values.
-        Role.Instance.gameObject.transform.localScale = GlobeData.RoleScale;
+        Role.Instance.transform.localScale = GlobeData.RoleScale;
         for (int i = 0; i < GlobeData.listBSValue.Count; i++)
         {
             // Indices 4 and 8 are left untouched on reset and keep whatever weight they currently
@@ -622,7 +622,7 @@ public class AccurateUI : MonoBehaviour
         float size = showValue / GlobeData.BaseRoleShenGao;
         // Scale is uniform on all axes and is relative to the base height, so 187 cm over a 170 cm
         // base gives a scale of 1.1.
-        Role.Instance.gameObject.transform.localScale = new Vector3(size, size, size);
+        Role.Instance.transform.localScale = new Vector3(size, size, size);
     }
     float CalculateLerpValueCmByDragValue(float sliderValue, float lerpValueCm, float minValue)
     {

@@ -206,7 +206,7 @@ public class IntelligenceUI : MonoBehaviour
     {
         float scale = showValue / GlobeData.BaseRoleShenGao;
         // Uniform scale, so the whole model grows with height in proportion to the base height.
-        Role.Instance.gameObject.transform.localScale = new Vector3(scale, scale, scale);
+        Role.Instance.transform.localScale = new Vector3(scale, scale, scale);
     }
 
     internal void IfItemOnClick(FigureItem item)
